@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Blademaster : Melee {
+
+	public override void Init(){
+		unitID = UnitID.Blademaster;
+		// Drake melee dealer with default scale.
+		unitType = UnitType.DrakeMeleeDealer;
+		base.Init();
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Fire : Melee {
+
+	public override void Init() {
+		unitID = UnitID.Fire;
+		// Drake melee dealer with default scale.
+		unitType = UnitType.DrakeMeleeDealer;
+		base.Init();
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SortSkill {
+    public Skill skill;
+    public int elapseReadyTime;
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Warrior : Melee {
+
+	public override void Init() {
+		unitID = UnitID.Warrior;
+		// Drake melee dealer with default scale.
+		unitType = UnitType.DrakeMeleeDealer;
+		base.Init();
+	}
+}
