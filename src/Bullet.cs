@@ -286,7 +286,7 @@ public class Bullet : MonoBehaviour {
 	}
 
 	void AnimationCompleteDelegate(tk2dSpriteAnimator sprite, tk2dSpriteAnimationClip clip) {
-		if(bi.bt == BulletType.OneShot) {
+		if(bi.bt == BulletType.Direct) {
 			SetDamage();
 		}
 		else {	// FlyToGoal

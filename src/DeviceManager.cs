@@ -1,6 +1,5 @@
 using UnityEngine;
 
-public delegate void LongTouchEventHandler(Vector2 pos);
 /// <summary>
 /// Turns back-key presses into popup close or quit, and raises longTouchEvent once per press held
 /// for 0.3 seconds.

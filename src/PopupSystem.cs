@@ -37,7 +37,7 @@ public class PopupSystem : MonoBehaviour {
 		// nothing else.
 		prevMask = myCamera.eventReceiverMask;
 		myCamera.eventReceiverMask = 1 << 9;
-		if(pt == SystemPopupType.NeedToUpdate) {
+		if(pt == SystemPopupType.HaveToDownload) {
 			title.text = "New Version Ready";
 			content.text = "새 버전을 다운로드 해야합니다.";
 			buttonTitle.text = "다운로드";
@@ -68,7 +68,7 @@ public class PopupSystem : MonoBehaviour {
 	/// Any type not listed just closes the notice.
 	/// </summary>
 	public void OnClickButton() {
-		if(pt == SystemPopupType.NeedToUpdate || pt == SystemPopupType.ShallYouDownload) {
+		if(pt == SystemPopupType.HaveToDownload || pt == SystemPopupType.ShallYouDownload) {
 			Application.OpenURL(Global.DOWNLOAD_URL);
 		} else if(pt == SystemPopupType.ServerDown) {
 			Application.Quit();

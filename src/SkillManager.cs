@@ -330,7 +330,7 @@ public class SkillManager : SingletonMono<SkillManager> {
     public static List<SkillType> GetSkillList(UnitClass unitClass, UnitType unitType, bool applyStageLevel = false)
     {
         List<SkillType> skills = new List<SkillType>();
-        if (unitClass == UnitClass.Warrior)
+        if (unitClass == UnitClass.Melee)
         {
             switch(unitType)
             {

@@ -126,6 +126,7 @@ public enum GameMenu{
 }
 
 public enum GamePrefabType{
+	Tile,
 	Terrain,
 	Unit,
 	Bullet,
@@ -285,6 +286,12 @@ public enum SkillValueType{
 	Debuff,
 }
 
+public enum StateType {
+	SE,
+	SE1,
+	SE2
+}
+
 public enum SystemPopupType{
 	HaveToDownload,
 	ShallYouDownload,
@@ -307,4 +314,68 @@ public enum UnitClass {
 	Melee,
 	Range,
 	Mage
+}
+
+public enum UnitID {
+	Empty = 0,
+	NONE = Empty,
+	ARCHER,
+	Armageddon,
+	Avenger,
+	Blademaster,
+	Burner,
+	Captain,
+	Champion,
+	CLASHER,
+	Enforcer,
+	Fighter,
+	Fire,
+	Flameheart,
+	Flare,
+	GLIDER,
+	Hurricane,
+	Inferno,
+	Sky,
+	Steelclad,
+	Thunderer,
+	Thunderguard,
+	Warrior
+}
+
+public enum UnitTeam {
+	Ally,
+	Enemy
+}
+
+public enum UnitType {
+	Dealer,
+	DrakeMeleeDealer,
+	Tanker,
+	DefaultMageDealer,
+	DarkMageDealer,
+	Buffer,
+	Healer,
+	Monster
+}
+
+/// <summary>
+/// The order follows DataManager.GetMaxValue; the values index CharacterData.UpgradeLevel.
+/// </summary>
+public enum UpgradeType {
+	Attack,
+	SpellPower,
+	MaxHP,
+	Defence,
+	Evade,
+	HPRegen,
+	Critical,
+	Haste,
+	Cooltime
+}
+
+public enum VersionCompareResultType {
+	Ok,
+	ShallYouDownload,
+	HaveToDownload,
+	Error
 }

@@ -851,7 +851,14 @@ public class UIManager : SingletonMono<UIManager>
 			UnitPopup up = SingletonMono<UnitPopup>.Instance.gameObject.GetComponent("UnitPopup") as UnitPopup;
 			if(up!=null)
 			{
+				up.OnClickClose(false);
 			}
+		}
+
+		foreach(Transform go in popupRoot.transform)
+		{
+			if(go.gameObject.activeSelf)
+				PopupAnimation(go.Find("Popup").gameObject, PopupAnimationType.Close);
 		}
 	}
 
@@ -1149,6 +1156,8 @@ public class UIManager : SingletonMono<UIManager>
 
 	public void ShowEventPopup()
 	{
+		GameObject go = GameObject.Find("/UI Root/Popup/PopupEvent/Popup");
+		SingletonMono<UIManager>.Instance.PopupAnimation(go, PopupAnimationType.Open);
 	}
 
 	public void OnClickCloseEvent()

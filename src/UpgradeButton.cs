@@ -85,7 +85,7 @@ public class UpgradeButton : MonoBehaviour {
 
 		switch(upgradeType) {
 			case UpgradeType.Attack:
-				if(Singleton<DataManager>.Instance.GetCharacterData().unitClass == UnitClass.Magic)
+				if(Singleton<DataManager>.Instance.GetCharacterData().unitClass == UnitClass.Mage)
 					return "Heavy Sword1_4";
 
 				return "Windshot";

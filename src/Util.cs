@@ -1,20 +1,6 @@
 using UnityEngine;
 using System;
 
-/// <summary>
-/// Prefab 的类型。
-/// </summary>
-public enum GamePrefabType
-{
-    Tile,
-    Unit,
-    Bullet,
-    Effect,
-    UI,
-    CombatText,
-    Circle,
-}
-
 public static class Util
 {
 

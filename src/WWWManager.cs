@@ -34,9 +34,9 @@ public class WWWManager : SingletonMono<WWWManager> {
     private string ToData(string data) {
         if (applyEncrypt == true) {
             data = Encryption.DecryptIt(data);
-            if (data.Length == 32) {
+            if (data.IndexOf('\0') >= 0) {
                 string str2 = string.Empty;
-                for (int i = 0; i < 32; i++) {
+                for (int i = 0; i < data.Length; i++) {
                     if (data[i] != 0x00)
                         str2 = str2 + data[i];
                 }
