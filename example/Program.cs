@@ -23,6 +23,9 @@ public static class Program {
 			string line;
 			if (lines.TryTake(out line, (int)(step * 1000))) Run(line.Trim());
 			else EngineHost.Frame(step);
+			// A page the game opens would show in the browser.
+			foreach (string url in EngineHost.openedURLs) Console.WriteLine("opened " + url);
+			EngineHost.openedURLs.Clear();
 		}
 	}
 
@@ -48,6 +51,10 @@ public static class Program {
 			Press(arg);
 			break;
 		case "show":
+			if (arg == "") {
+				foreach (string text in GUI.labels) Console.WriteLine("GUI: " + text);
+				break;
+			}
 			GameObject shown = Find(arg);
 			if (shown != null) Show(shown.transform, arg);
 			break;
@@ -55,7 +62,7 @@ public static class Program {
 			EngineHost.quitRequested = true;
 			break;
 		default:
-			Console.WriteLine("commands: click <path> | wait <seconds> | back | press <path> [seconds] | show <path> | quit");
+			Console.WriteLine("commands: click <path> | wait <seconds> | back | press <path> [seconds] | show [<path>] | quit");
 			break;
 		}
 	}

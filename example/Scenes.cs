@@ -50,13 +50,13 @@ public static class Scenes {
 		Hud(ui, root.transform);
 		Menus(ui, root.transform);
 		PvPScreen(ui, root.transform);
+		Equipment(root.transform);
 
-		GameObject cam = Make("Main Camera", null, typeof(Camera));
+		GameObject cam = Make("Main Camera", null, typeof(Camera), typeof(FPSDisplay));
 		cam.tag = "MainCamera";
 		cam.transform.position = new Vector3(0, 0, -10);
 
 		GameObject field = Make("Field", null);
-		Make("Background", field.transform, typeof(SpriteRenderer));
 		GameObject weather = Make("Weather", field.transform);
 		ui.fog = Hide(Make("Fog", weather.transform));
 		ui.snow = Hide(Make("Snow", weather.transform));
@@ -114,6 +114,7 @@ public static class Scenes {
 		Button("Inventory", p, menu, "OnClickInven");
 		Button("ClearAsset", p, menu, "OnClickClearAsset");
 		menu.site = Hide(Button("Site", p, menu, "OnClickSite"));
+		Label("Label", menu.site.transform, "Community");
 		Button("Close", p, menu, "OnClickClose");
 
 		p = Popup("PopupPurchase2", parent, typeof(PurchasePopup2));
@@ -310,6 +311,32 @@ public static class Scenes {
 		Hide(ui.opponentName.gameObject);
 		Text("Count", Hide(Make("Popup2", pvp)).transform, "5");
 		Text("Title", Hide(Make("Popup3", pvp)).transform, "");
+	}
+
+	// NGUI's equipment example: a character wearing two items from the start, a button that equips a random one,
+	// and a slot of each kind, to pick an item up with a click and put it down with the next.
+	static void Equipment(Transform root) {
+		GameObject example = Make("Equipment", root, typeof(InvDatabase), typeof(UIItemStorage));
+		GameObject models = Hide(Make("Models", example.transform));
+		InvDatabase db = example.GetComponent<InvDatabase>();
+		db.items.Add(new InvBaseItem { id16 = 0, name = "Sword", slot = InvBaseItem.Slot.Weapon, attachment = Make("Sword", models.transform), iconName = "Sword" });
+		db.items.Add(new InvBaseItem { id16 = 1, name = "Shield", slot = InvBaseItem.Slot.Shield, attachment = Make("Shield", models.transform), iconName = "Shield" });
+		GameObject character = Make("Character", example.transform, typeof(InvEquipment), typeof(EquipItems));
+		character.GetComponent<EquipItems>().itemIDs = new[] { 0, 1 };
+		Add<InvAttachmentPoint>("Weapon", character.transform).slot = InvBaseItem.Slot.Weapon;
+		Add<InvAttachmentPoint>("Shield", character.transform).slot = InvBaseItem.Slot.Shield;
+		EquipRandomItem random = Add<EquipRandomItem>("RandomItem", example.transform);
+		random.equipment = character.GetComponent<InvEquipment>();
+		Label("Label", random.transform, "Equip Random Item");
+		UIEquipmentSlot weapon = Add<UIEquipmentSlot>("WeaponSlot", example.transform);
+		weapon.equipment = character.GetComponent<InvEquipment>();
+		weapon.slot = InvBaseItem.Slot.Weapon;
+		weapon.label = Label("Label", weapon.transform, "Weapon");
+		weapon.icon = Add<UISprite>("Icon", weapon.transform);
+		UIStorageSlot storage = Add<UIStorageSlot>("StorageSlot", example.transform);
+		storage.storage = example.GetComponent<UIItemStorage>();
+		storage.label = Label("Label", storage.transform, "Empty");
+		storage.icon = Add<UISprite>("Icon", storage.transform);
 	}
 	#endregion
 

@@ -23,6 +23,11 @@ public class SoundManager : SingletonMono<SoundManager> {
 
 	#region MonoBehaviour functions
 	void Awake() {
+		// Scene 0 loaded again brings a second copy; the first one stays.
+		if (Instance != this) {
+			Destroy(gameObject);
+			return;
+		}
 		DontDestroyOnLoad(gameObject);
 		bgmSource = gameObject.AddComponent<AudioSource>();
 		bgmSource.loop = true;

@@ -3,13 +3,7 @@ using UnityEngine;
 
 public class UIWidget : MonoBehaviour {
 	public Color color = Color.white;
-	public int width = 100;
 	public int height = 100;
-
-	public float alpha {
-		get { return color.a; }
-		set { color.a = value; }
-	}
 }
 
 public class UISprite : UIWidget {

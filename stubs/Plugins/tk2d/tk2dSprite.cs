@@ -2,5 +2,4 @@
 using UnityEngine;
 
 public class tk2dSprite : MonoBehaviour {
-	public Color color = Color.white;
 }

@@ -3,5 +3,4 @@ using UnityEngine;
 
 public class tk2dTextMesh : MonoBehaviour {
 	public string text = "";
-	public Color color = Color.white;
 }
