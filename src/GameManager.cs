@@ -294,7 +294,7 @@ public class GameManager : SingletonMono<GameManager> {
         frame.SetActive(false);
         popup.SetActive(false);
         SingletonMono<UIManager>.Instance.pvpContainer.SetActive(false);
-        SingletonMono<UIManager>.Instance.lastItem.buttonLabel.text = "상대 찾기";
+        SingletonMono<UIManager>.Instance.lastItem.buttonLabel.text = Locale.Text("Search");
         SingletonMono<UIManager>.Instance.SetPvPButtonsEnable();
 
         yield return new WaitForSeconds(1);

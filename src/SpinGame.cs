@@ -114,6 +114,7 @@ public class SpinGame : SingletonMono<SpinGame> {
 	/// </summary>
 	public void GetReward() {
 		Singleton<DataManager>.Instance.IncreaseAsset(AssetType.Jewel, jewel);
+		Singleton<DataManager>.Instance.userData.SetNeedToSave();
 		Close();
 	}
 	

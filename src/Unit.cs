@@ -233,7 +233,7 @@ public abstract class Unit : MonoBehaviour {
 		if (Random.Range(0f, 100f) < attacker.criticalRate * attacker.GetBuffRate(FactorValueType.Critical))
 			damage *= 2f;
 		if (HasBuff(FactorValueType.DamageReduce))
-			damage *= 1f - buffValue[(int)FactorValueType.DamageReduce] * 0.01f;
+			damage = damage * (100f - buffValue[(int)FactorValueType.DamageReduce]) / 100f;
 
 		int finalDamage = Mathf.Max(1, Mathf.CeilToInt(damage));
 		SetHP(hp - finalDamage);

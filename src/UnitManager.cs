@@ -106,9 +106,12 @@ public class UnitManager : SingletonMono<UnitManager> {
 			CreateUnit((UnitID)Random.Range((int)UnitID.ARCHER, (int)UnitID.Warrior + 1), UnitAttribute.Enemy, UnitType.Monster);
 	}
 
+	// Units leave the battle at once, so ones gone till the frame's end don't fight the new ones.
 	void DestroyUnits(List<Unit> units) {
-		for (int i = 0; i < units.Count; i++)
+		for (int i = 0; i < units.Count; i++) {
+			units[i].gameObject.SetActive(false);
 			Destroy(units[i].gameObject);
+		}
 		units.Clear();
 	}
 

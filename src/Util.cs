@@ -209,8 +209,8 @@ public static class Util
     // 时间转换程字符串
     public static string Now()
     {
-        // 字符串中的 hh、mm 和 ss 都区分大小写。  
-        return System.DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss");
+        // 字符串中的 HH、mm 和 ss 都区分大小写。  
+        return System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
     }
 
     // 获取剩余时间字符串

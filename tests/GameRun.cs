@@ -43,6 +43,7 @@ public class GameRun : IDisposable {
 		EngineHost.deviceUniqueIdentifier = device;
 		typeof(Singleton<DataManager>).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		Locale.dict.Clear();
+		Util.isShowSystemPopup = false;
 		Scenes.Register();
 		EngineHost.LoadScene(0);
 	}

@@ -10,6 +10,8 @@ using LitJson;
 public class GameServer {
 	const string initHeart = "5";	// Global.MAX_HEART: a new player starts with full hearts
 
+	const string portrait = "iVBORw0KGgoAAAANSUhEUgAAAGAAAABgCAAAAADH8yjkAAAAIElEQVR42u3BgQAAAADDoPlTX+AIVQEAAAAAAAAAAHwDJGAAAXzshsYAAAAASUVORK5CYII=";
+
 	public string version = "1.0.0";
 	public string iapKey = string.Empty;
 	public bool serverDown = false;
@@ -44,6 +46,14 @@ public class GameServer {
 				context = listener.GetContext();
 			} catch (Exception) {
 				return;	// stopped
+			}
+			if (context.Request.HttpMethod == "GET") {
+				// Players' portraits: one blank 96x96 picture for all.
+				byte[] png = Convert.FromBase64String(portrait);
+				context.Response.ContentType = "image/png";
+				context.Response.OutputStream.Write(png, 0, png.Length);
+				context.Response.Close();
+				continue;
 			}
 			int status = 200;
 			string answer;

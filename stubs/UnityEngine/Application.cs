@@ -64,7 +64,7 @@ namespace UnityEngine {
 
 		static void Set(string key, string value) {
 			All()[key] = value;
-			Save();
+			Write();
 		}
 
 		public static int GetInt(string key, int defaultValue = 0) {
@@ -74,14 +74,8 @@ namespace UnityEngine {
 		public static void SetInt(string key, int value) { Set(key, "i:" + value); }
 		public static string GetString(string key, string defaultValue = "") { return Get(key, "s:") ?? defaultValue; }
 		public static void SetString(string key, string value) { Set(key, "s:" + value); }
-		public static bool HasKey(string key) { return All().ContainsKey(key); }
 
-		public static void DeleteAll() {
-			All().Clear();
-			Save();
-		}
-
-		public static void Save() {
+		static void Write() {
 			List<string> lines = new List<string>();
 			foreach (KeyValuePair<string, string> kv in All()) lines.Add(Uri.EscapeDataString(kv.Key) + "\t" + Uri.EscapeDataString(kv.Value));
 			File.WriteAllLines(loadedFrom, lines.ToArray());

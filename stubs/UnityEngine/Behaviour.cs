@@ -43,19 +43,10 @@ namespace UnityEngine {
 		public void Invoke(string methodName, float time) {
 			EngineHost.invokes.Add(new EngineHost.Invocation { owner = this, name = methodName, at = Time.now + time });
 		}
-
-		public void CancelInvoke(string methodName) {
-			EngineHost.invokes.RemoveAll(i => i.owner == this && i.name == methodName);
-		}
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
 	public class AddComponentMenu : Attribute {
 		public AddComponentMenu(string menuName) { }
-	}
-
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public class RequireComponent : Attribute {
-		public RequireComponent(Type type) { }
 	}
 }

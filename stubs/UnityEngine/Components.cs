@@ -30,14 +30,15 @@ namespace UnityEngine {
 		public Ray ScreenPointToRay(Vector3 p) {
 			Vector3 o = ScreenToWorldPoint(p);
 			o.z = transform.position.z;
-			return new Ray(o, Vector3.forward);
+			return new Ray(o);
 		}
 	}
 
+	// Along +z.
 	public struct Ray {
-		public Vector3 origin, direction;
+		public Vector3 origin;
 
-		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+		internal Ray(Vector3 origin) { this.origin = origin; }
 	}
 
 	public struct RaycastHit {
@@ -100,7 +101,7 @@ namespace UnityEngine {
 		public void PlayOneShot(AudioClip clip, float volumeScale = 1) { }
 	}
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { UpperLeft }
 
 	public class GUIStyleState {
 		public Color textColor;

@@ -24,12 +24,14 @@ namespace UnityEngine {
 		public static bool quitRequested;
 		public static List<string> openedURLs = new List<string>();
 		public static SystemLanguage systemLanguage = DefaultLanguage();
-		public static string playerPrefsPath = Environment.GetEnvironmentVariable("PLAYERPREFS_PATH") ?? "PlayerPrefs.txt";
-		public static string deviceUniqueIdentifier = Environment.GetEnvironmentVariable("DEVICE_ID") ?? Environment.MachineName;
+		public static string playerPrefsPath = Env("PLAYERPREFS_PATH", "PlayerPrefs.txt");
+		public static string deviceUniqueIdentifier = Env("DEVICE_ID", Environment.MachineName);
+
+		static string Env(string name, string fallback) { return Environment.GetEnvironmentVariable(name) ?? fallback; }
 
 		static SystemLanguage DefaultLanguage() {
 			SystemLanguage lang;
-			return Enum.TryParse(Environment.GetEnvironmentVariable("SYSTEM_LANGUAGE"), out lang) ? lang : SystemLanguage.English;
+			return Enum.TryParse(Env("SYSTEM_LANGUAGE", ""), out lang) ? lang : SystemLanguage.English;
 		}
 
 		public static void RegisterScene(int index, Action build) { scenes[index] = build; }
@@ -113,8 +115,8 @@ namespace UnityEngine {
 			quitRequested = false;
 			openedURLs.Clear();
 			systemLanguage = DefaultLanguage();
-			playerPrefsPath = Environment.GetEnvironmentVariable("PLAYERPREFS_PATH") ?? "PlayerPrefs.txt";
-			deviceUniqueIdentifier = Environment.GetEnvironmentVariable("DEVICE_ID") ?? Environment.MachineName;
+			playerPrefsPath = Env("PLAYERPREFS_PATH", "PlayerPrefs.txt");
+			deviceUniqueIdentifier = Env("DEVICE_ID", Environment.MachineName);
 			PlayerPrefs.Forget();
 			Random.rnd = new System.Random(0);
 		}
@@ -212,28 +214,26 @@ namespace UnityEngine {
 		// and references into the copied tree point at the copies.
 		internal static GameObject Instantiate(GameObject original) {
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-			GameObject copy;
 			if (original.build != null) {
-				copy = original.build();
-			} else {
-				Dictionary<Object, Object> map = new Dictionary<Object, Object>();
-				copy = Clone(original, map);
-				foreach (Object o in map.Values) {
-					if (!(o is MonoBehaviour)) continue;
-					for (Type t = o.GetType(); t != typeof(MonoBehaviour); t = t.BaseType) {
-						foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) {
-							Object v = f.GetValue(o) as Object, nv;
-							if ((object)v != null && map.TryGetValue(v, out nv)) f.SetValue(o, nv);
-						}
+				GameObject built = original.build();
+				built.name = original.name + "(Clone)";
+				return built;
+			}
+			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
+			GameObject copy = Clone(original, map);
+			foreach (Object o in map.Values) {
+				if (!(o is MonoBehaviour)) continue;
+				for (Type t = o.GetType(); t != typeof(MonoBehaviour); t = t.BaseType) {
+					foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) {
+						Object v = f.GetValue(o) as Object, nv;
+						if ((object)v != null && map.TryGetValue(v, out nv)) f.SetValue(o, nv);
 					}
 				}
-				copy.name = original.name + "(Clone)";
-				copy.transform.position = original.transform.position;
-				copy.transform.rotation = original.transform.rotation;
-				Refresh(copy);
-				return copy;
 			}
 			copy.name = original.name + "(Clone)";
+			copy.transform.position = original.transform.position;
+			copy.transform.rotation = original.transform.rotation;
+			Refresh(copy);
 			return copy;
 		}
 

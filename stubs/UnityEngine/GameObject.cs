@@ -41,10 +41,6 @@ namespace UnityEngine {
 			foreach (Component c in components) if (c is T) return (T)(object)c;
 			return default(T);
 		}
-		public Component GetComponent(Type type) {
-			foreach (Component c in components) if (type.IsInstanceOfType(c)) return c;
-			return null;
-		}
 		public Component GetComponent(string type) {
 			foreach (Component c in components) if (c.GetType().Name == type) return c;
 			return null;
@@ -132,26 +128,24 @@ namespace UnityEngine {
 		public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 
-		public Transform parent {
-			get { return parentT; }
-			set { SetParent(value); }
-		}
 		public Transform root { get { return parentT == null ? this : parentT.root; } }
 
-		public void SetParent(Transform p, bool worldPositionStays = true) {
-			if ((object)p == parentT) return;
-			Vector3 pos = position, scale = lossyScale;
-			Quaternion rot = rotation;
-			if (parentT != null) parentT.children.Remove(this);
-			parentT = p;
-			if (p != null) p.children.Add(this);
-			if (worldPositionStays) {
+		// A new parent keeps the world position, rotation and scale.
+		public Transform parent {
+			get { return parentT; }
+			set {
+				if ((object)value == parentT) return;
+				Vector3 pos = position, scale = lossyScale;
+				Quaternion rot = rotation;
+				if (parentT != null) parentT.children.Remove(this);
+				parentT = value;
+				if (value != null) value.children.Add(this);
 				position = pos;
 				rotation = rot;
-				Vector3 ps = p == null ? Vector3.one : p.lossyScale;
+				Vector3 ps = value == null ? Vector3.one : value.lossyScale;
 				localScale = new Vector3(scale.x / ps.x, scale.y / ps.y, scale.z / ps.z);
+				EngineHost.Refresh(gameObject);
 			}
-			EngineHost.Refresh(gameObject);
 		}
 
 		public int childCount { get { return children.Count; } }

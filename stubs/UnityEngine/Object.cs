@@ -1,11 +1,9 @@
-// Stand-in for UnityEngine.Object and Component: names, ids, destroy, instantiate, find, and the destroyed-equals-null rule.
+// Stand-in for UnityEngine.Object and Component: names, destroy, instantiate, find, and the destroyed-equals-null rule.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine {
 	public class Object {
-		static int lastID;
-		internal int id = ++lastID;
 		internal bool destroyed;
 		string objName = "";
 
@@ -14,13 +12,7 @@ namespace UnityEngine {
 			set { Component c = this as Component; if (c != null) c.gameObject.name = value; else objName = value; }
 		}
 
-		public int GetInstanceID() { return id; }
-
-		internal Object Copy() {
-			Object o = (Object)MemberwiseClone();
-			o.id = ++lastID;
-			return o;
-		}
+		internal Object Copy() { return (Object)MemberwiseClone(); }
 
 		static bool Dead(Object o) { return (object)o == null || o.destroyed; }
 
@@ -29,9 +21,8 @@ namespace UnityEngine {
 			return ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public static implicit operator bool(Object o) { return !Dead(o); }
 		public override bool Equals(object o) { return ReferenceEquals(this, o); }
-		public override int GetHashCode() { return id; }
+		public override int GetHashCode() { return base.GetHashCode(); }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		// Destruction happens at the end of the frame.
@@ -67,7 +58,6 @@ namespace UnityEngine {
 			}
 			return found;
 		}
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 	}
 
 	public class Component : Object {
@@ -77,12 +67,7 @@ namespace UnityEngine {
 		public Transform transform { get { return go.transform; } }
 
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public Component GetComponent(string type) { return go.GetComponent(type); }
-		public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
-			go.SendMessage(methodName, value, options);
-		}
 	}
 }

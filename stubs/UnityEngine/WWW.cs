@@ -9,9 +9,8 @@ namespace UnityEngine {
 		Texture2D tex;
 
 		public string text { get; private set; } = "";
-		public byte[] bytes { get; private set; } = new byte[0];
+		byte[] bytes = new byte[0];
 		public string error { get; private set; }
-		public bool isDone { get { return true; } }
 
 		public WWW(string url) : this(url, null) { }
 
@@ -78,23 +77,20 @@ namespace UnityEngine {
 	}
 
 	public class Texture2D : Texture {
-		public Texture2D(int width, int height) {
+		internal Texture2D(int width, int height) {
 			this.width = width;
 			this.height = height;
 		}
 	}
 
 	public class Sprite : Object {
-		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
-
 		// null (with an error) when the rectangle is not inside the texture
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) {
 			if (texture == null || rect.x < 0 || rect.y < 0 || rect.x + rect.width > texture.width || rect.y + rect.height > texture.height) {
 				Debug.LogError("Could not create sprite: the rectangle is outside the texture.");
 				return null;
 			}
-			return new Sprite { texture = texture, rect = rect };
+			return new Sprite();
 		}
 	}
 }

@@ -24,9 +24,9 @@ namespace GooglePlayGames {
 			player.authenticated = false;
 		}
 
-		// The local player has no picture.
+		// The local player's picture is served by the game server's stand-in on this machine.
 		public string GetUserImageUrl() {
-			return string.Empty;
+			return Global.URL + "portrait.png";
 		}
 
 		public void ReportScore(long score, string board, Action<bool> callback) {
