@@ -59,6 +59,14 @@ public class GameRun : IDisposable {
 		return EngineHost.RunUntil(() => Find<GameManager>() != null && Find<GameManager>().loadDataComplete, seconds);
 	}
 
+	public static DataManager Data { get { return Singleton<DataManager>.Instance; } }
+
+	public static UserData User { get { return Singleton<DataManager>.Instance.userData; } }
+
+	public static bool Shown(string path) {
+		return GameObject.Find(path).activeInHierarchy;
+	}
+
 	public static void Click(string path) {
 		UICamera.Notify(GameObject.Find(path), "OnClick", null);
 		EngineHost.Frame(0.05f);

@@ -10,12 +10,6 @@ public class MenuTests : GameRun {
 	const string menu = "UI Root/Popup/PopupMenu/Popup/";
 	const string spin = "UI Root/Popup/PopupSpin/Popup/";
 
-	static UserData User { get { return Singleton<DataManager>.Instance.userData; } }
-
-	static bool Shown(string path) {
-		return GameObject.Find(path).activeInHierarchy;
-	}
-
 	// The player's saved last login put some days back, as if the game was last played then.
 	void StartAfter(int daysBack, SystemLanguage language = SystemLanguage.English) {
 		User.lastLoginDate = DateTime.Now.AddDays(-daysBack).ToString("yyyy-MM-dd HH:mm:ss");

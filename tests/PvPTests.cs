@@ -30,10 +30,6 @@ public class PvPTests : GameRun {
 		return user;
 	}
 
-	static bool Shown(string path) {
-		return GameObject.Find(path).activeInHierarchy;
-	}
-
 	static bool ButtonsEnabled() {
 		return SingletonMono<UIManager>.Instance.pvpItems.TrueForAll(item => item.button.isEnabled);
 	}

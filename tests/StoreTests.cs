@@ -12,8 +12,6 @@ public class StoreTests : GameRun, IDisposable {
 	const string store = "UI Root/Panels/Store/";
 	const string jewelAd = "UI Root/Panels/FreeCharge/Jewel/Button";
 
-	static UserData User { get { return Singleton<DataManager>.Instance.userData; } }
-
 	static void Own(string sku, GooglePurchase.GooglePurchaseState state, string payload = "miniwarrior") {
 		GoogleIAB.AddOwnedPurchaseForTest(new GooglePurchase { productId = sku, purchaseState = state, developerPayload = payload });
 	}

@@ -9,12 +9,6 @@ public class TeamTests : GameRun {
 	const string Confirm = "UI Root/Popup/PopupConfirm/Popup/";
 	const string GameOver = "UI Root/Popup/PopupGameOver/Popup/";
 
-	static DataManager Data { get { return Singleton<DataManager>.Instance; } }
-
-	static bool Shown(string path) {
-		return GameObject.Find(path).activeInHierarchy;
-	}
-
 	static Unit[] Units(UnitTeam team) {
 		return System.Array.FindAll(Find<UnitManager>().GetComponentsInChildren<Unit>(), u => u.unitTeam == team);
 	}

@@ -9,12 +9,6 @@ public class UpgradeTests : GameRun {
 	const string Skill = "UI Root/Panels/Skill/Items/Grid/Item0/PurchaseButton";
 	const string Purchase2 = "UI Root/Popup/PopupPurchase2/Popup/";
 
-	static DataManager Data { get { return Singleton<DataManager>.Instance; } }
-
-	static bool Shown(string path) {
-		return GameObject.Find(path).activeInHierarchy;
-	}
-
 	void StartGame() {
 		StartServer();
 		Start();
