@@ -57,10 +57,6 @@ public class ConfirmPopup : MonoBehaviour {
 		case ConfirmPopupType.CantAllSlotEmpty:
 			content.text = Locale.Text("You should assign on the slot at least one more unit.");
 			break;
-		case ConfirmPopupType.DailyQuest:
-			title.text = Locale.Text("Daily Quest");
-			content.text = string.Empty;
-			break;
 		}
 
 		GameObject popup = GameObject.Find("/UI Root/Popup/PopupConfirm/Popup");
