@@ -10,12 +10,6 @@ public class BattleTests : GameRun {
 	static UnitManager Units { get { return SingletonMono<UnitManager>.Instance; } }
 	static GameManager Game { get { return SingletonMono<GameManager>.Instance; } }
 
-	void Begin() {
-		StartServer();
-		Start();
-		Assert.True(ReachMainScene());
-	}
-
 	static string Stage() {
 		return GameObject.Find("UI Root/Stage").GetComponent<tk2dTextMesh>().text;
 	}
@@ -41,7 +35,7 @@ public class BattleTests : GameRun {
 
 	[Fact]
 	public void TheBattleClearsStagesByItself() {
-		Begin();
+		StartGame();
 		UserData user = Singleton<DataManager>.Instance.userData;
 		int jewel = user.jewel;
 		TextWriter output = System.Console.Out;
@@ -67,7 +61,7 @@ public class BattleTests : GameRun {
 
 	// A battle field with only the test's units, paused.
 	void BeginEmpty() {
-		Begin();
+		StartGame();
 		Game.SetPausePlayBattle(true);
 		Units.Clear();
 		EngineHost.Frame(0.05f);
@@ -147,7 +141,7 @@ public class BattleTests : GameRun {
 	[InlineData(39, false)]
 	[InlineData(40, true)]
 	public void ClearingTheEnemiesClearsTheStageAndEvery40thOpensTheEvent(int stage, bool eventOpens) {
-		Begin();
+		StartGame();
 		Game.SetStage(stage);
 		Unit ally = Team(UnitTeam.Ally)[0];
 		foreach (Unit enemy in Team(UnitTeam.Enemy)) enemy.OnBeHit(ally, 100000, true);
@@ -164,7 +158,7 @@ public class BattleTests : GameRun {
 
 	[Fact]
 	public void LosingEveryAllyEndsTheGame() {
-		Begin();
+		StartGame();
 		Unit enemy = Team(UnitTeam.Enemy)[0];
 		foreach (Unit ally in Team(UnitTeam.Ally)) ally.OnBeHit(enemy, 100000, true);
 		Assert.True(EngineHost.RunUntil(() => GameObject.Find("UI Root/Popup/PopupGameOver").activeSelf, 5));
@@ -193,7 +187,7 @@ public class BattleTests : GameRun {
 	[InlineData(true)]
 	[InlineData(false)]
 	public void AReadyAutoSkillIsCastAndCoolsDownAgain(bool autoCast) {
-		Begin();
+		StartGame();
 		Unit archer = Team(UnitTeam.Ally)[0];
 		SkillDataInfo skill = Singleton<DataManager>.Instance.GetCharacterData(archer.unitID).skillList[0];
 		skill.level = 1;

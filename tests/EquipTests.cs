@@ -38,9 +38,7 @@ public class EquipTests : GameRun, IDisposable {
 
 	[Fact]
 	public void TheCharacterWearsItsItemsFromTheStart() {
-		StartServer();
-		Start();
-		Assert.True(ReachMainScene());
+		StartGame();
 
 		InvEquipment eq = Character();
 		Assert.Equal("Sword", eq.GetItem(weapon).baseItem.name);
@@ -53,9 +51,7 @@ public class EquipTests : GameRun, IDisposable {
 
 	[Fact]
 	public void SlotsSwapTheirItemWithTheHeldOne() {
-		StartServer();
-		Start();
-		Assert.True(ReachMainScene());
+		StartGame();
 		InvEquipment eq = Character();
 		UIItemStorage storage = GameObject.Find(example + "StorageSlot").GetComponent<UIStorageSlot>().storage;
 		InvGameItem first = eq.GetItem(weapon);

@@ -48,6 +48,15 @@ public class GameRun : IDisposable {
 		EngineHost.LoadScene(0);
 	}
 
+	/// <summary>
+	/// A new player's game against a new server, up to the main scene.
+	/// </summary>
+	public void StartGame(SystemLanguage language = SystemLanguage.English) {
+		StartServer();
+		Start(language);
+		Xunit.Assert.True(ReachMainScene());
+	}
+
 	public static T Find<T>() where T : UnityEngine.Object {
 		return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
 	}

@@ -21,9 +21,7 @@ public class MenuTests : GameRun {
 	}
 
 	void StartNewPlayer(SystemLanguage language = SystemLanguage.English) {
-		StartServer();
-		Start(language);
-		Assert.True(ReachMainScene());
+		StartGame(language);
 		EngineHost.RunFor(0.5f);
 	}
 

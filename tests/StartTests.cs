@@ -16,9 +16,7 @@ public class StartTests : GameRun {
 
 	[Fact]
 	public void StartLoadsANewPlayerAndOpensTheMainScene() {
-		StartServer();
-		Start();
-		Assert.True(ReachMainScene());
+		StartGame();
 
 		UserData user = Singleton<DataManager>.Instance.userData;
 		Assert.Equal(Global.INIT_GOLD, user.gold);
@@ -78,9 +76,7 @@ public class StartTests : GameRun {
 
 	[Fact]
 	public void SavedDataIsThereOnTheNextStart() {
-		StartServer();
-		Start();
-		Assert.True(ReachMainScene());
+		StartGame();
 		DataManager data = Singleton<DataManager>.Instance;
 		data.IncreaseAsset(AssetType.Gold, 123);
 		data.userData.characterDataList[0].UpgradeLevel[(int)UpgradeType.Attack] = 3;
@@ -104,9 +100,7 @@ public class StartTests : GameRun {
 	[InlineData(SystemLanguage.Korean, "궁수")]
 	[InlineData(SystemLanguage.English, "Archer")]
 	public void TextFollowsTheSystemLanguage(SystemLanguage language, string archer) {
-		StartServer();
-		Start(language);
-		Assert.True(ReachMainScene());
+		StartGame(language);
 		Assert.Equal(archer, Locale.Text("Archer"));
 		Assert.Equal(archer, Singleton<DataManager>.Instance.GetCharacterData(UnitID.ARCHER).unitClassName);
 	}

@@ -16,12 +16,6 @@ public class StoreTests : GameRun, IDisposable {
 		GoogleIAB.AddOwnedPurchaseForTest(new GooglePurchase { productId = sku, purchaseState = state, developerPayload = payload });
 	}
 
-	void StartMain() {
-		StartServer();
-		Start();
-		Assert.True(ReachMainScene());
-	}
-
 	static void ClickStoreItem(int i) {
 		Click("UI Root/Tabs/Store");
 		Click(store + "Item" + i);
@@ -37,7 +31,7 @@ public class StoreTests : GameRun, IDisposable {
 	[Fact]
 	public void StartPaysAnOwnedPurchaseAndTheStoreSellsGoldAndAHeartForJewels() {
 		Own(IAPManager.JEWEL1000, GooglePurchase.GooglePurchaseState.Purchased);
-		StartMain();
+		StartGame();
 		EngineHost.RunFor(0.6f);
 		Assert.Equal((Global.INIT_JEWEL + 1050).ToString(), SingletonMono<UIManager>.Instance.jewelText.text);
 
@@ -58,7 +52,7 @@ public class StoreTests : GameRun, IDisposable {
 	[InlineData(7)]
 	[InlineData(9)]
 	public void TooFewJewelsShowThePopupAndTakeNothing(int item) {
-		StartMain();
+		StartGame();
 		ClickStoreItem(item);
 		Assert.True(GameObject.Find("UI Root/Popup/PopupConfirm/Popup").activeInHierarchy);
 		Assert.Equal(Locale.Text("Not enough jewel."), Text("UI Root/Popup/PopupConfirm/Popup/Content"));
@@ -71,7 +65,7 @@ public class StoreTests : GameRun, IDisposable {
 	[InlineData(0)]
 	[InlineData(6)]
 	public void AJewelPackGoesToBillingWhichLeavesItUnpaid(int item) {
-		StartMain();
+		StartGame();
 		ClickStoreItem(item);
 		SingletonMono<IAPManager>.Instance.QueryInventory();
 		Assert.Equal(Global.INIT_JEWEL, User.jewel);
@@ -83,7 +77,7 @@ public class StoreTests : GameRun, IDisposable {
 	[InlineData(GooglePurchase.GooglePurchaseState.Canceled, "miniwarrior", -110)]
 	[InlineData(GooglePurchase.GooglePurchaseState.Purchased, "other game", 0)]
 	public void TheInventoryQueryTakesBackRefundedOrCancelledAndPaysOnlyItsOwn(GooglePurchase.GooglePurchaseState state, string payload, int change) {
-		StartMain();
+		StartGame();
 		Own(IAPManager.JEWEL100, state, payload);
 		Click("UI Root/BtnMenu");
 		EngineHost.RunFor(0.5f);
@@ -93,7 +87,7 @@ public class StoreTests : GameRun, IDisposable {
 
 	[Fact]
 	public void AnAdPaysThenItsButtonWaitsOutTheDelay() {
-		StartMain();
+		StartGame();
 		Click("UI Root/Tabs/FreeCharge");
 		Click(jewelAd);
 		Click("UI Root/Panels/FreeCharge/Gold/Button");
@@ -112,7 +106,7 @@ public class StoreTests : GameRun, IDisposable {
 	[InlineData(Global.AD_SHOW_DELAY_TIME - 2, false)]
 	[InlineData(Global.AD_SHOW_DELAY_TIME + 1, true)]
 	public void TheAdButtonComesBackOnlyAfterTheDelay(int secondsAgo, bool enabled) {
-		StartMain();
+		StartGame();
 		Click("UI Root/Tabs/FreeCharge");
 		Click(jewelAd);
 		PlayerPrefs.SetString("ADTIME0", DateTime.Now.AddSeconds(-secondsAgo).ToString("yyyy-MM-dd HH:mm:ss"));
@@ -123,7 +117,7 @@ public class StoreTests : GameRun, IDisposable {
 
 	[Fact]
 	public void HeartsComeBackOneEvery120SecondsWithTheTimeLeftShown() {
-		StartMain();
+		StartGame();
 		Click("UI Root/BtnMenu");
 		User.ConsumeAsset(AssetType.Heart, 2);
 		EngineHost.RunFor(0.5f);

@@ -28,12 +28,6 @@ public class TeamTests : GameRun {
 		EngineHost.RunFor(0.5f);
 	}
 
-	void StartGame() {
-		StartServer();
-		Start();
-		Assert.True(ReachMainScene());
-	}
-
 	// A stage far above the team's strength, so the enemies wipe it out themselves.
 	void WipeOut() {
 		Data.userData.SetCurrentStage(300);

@@ -9,12 +9,6 @@ public class UpgradeTests : GameRun {
 	const string Skill = "UI Root/Panels/Skill/Items/Grid/Item0/PurchaseButton";
 	const string Purchase2 = "UI Root/Popup/PopupPurchase2/Popup/";
 
-	void StartGame() {
-		StartServer();
-		Start();
-		Assert.True(ReachMainScene());
-	}
-
 	[Fact]
 	public void GoldRaisesTheSelectedUnitsStatByClass() {
 		StartGame();
