@@ -21,7 +21,6 @@ public class ConfirmPopup : MonoBehaviour {
 
 		switch(cpt) {
 		case ConfirmPopupType.GameExit:
-		case ConfirmPopupType.PvPExit:
 			title.text = Locale.Text("Quit");
 			content.text = Locale.Text("Do you want to quit?");
 			confirmLabel.text = Locale.Text("Quit");
@@ -64,17 +63,17 @@ public class ConfirmPopup : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Confirming GameExit quits, which saves first.
+	/// The answer reaches its listeners before the close does. Confirming GameExit quits, which saves first.
 	/// </summary>
 	public void OnClickConfirm() {
+		if(confirmPopupEvent != null) {
+			confirmPopupEvent(true);
+		}
+
 		ClosePopup();
 
 		if(popupType == ConfirmPopupType.GameExit) {
 			SingletonMono<GameManager>.Instance.GameQuit();
-		}
-
-		if(confirmPopupEvent != null) {
-			confirmPopupEvent(true);
 		}
 	}
 

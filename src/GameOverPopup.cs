@@ -86,16 +86,11 @@ public class GameOverPopup : MonoBehaviour {
 		SingletonMono<UIManager>.Instance.ShowPopup(PopupType.Purchase2, null);
 	}
 
+	/// <summary>
+	/// Called with false only: the popup steps back below the one that opens over it.
+	/// </summary>
 	public void SetFocus(bool focus) {
-		Transform popup = GameObject.Find("/UI Root/Popup/PopupGameOver").transform;
-		if(focus) {
-			SingletonMono<UIManager>.Instance.SetUICameraMask(LayerType.Popup);
-			Util.SetLayer(popup, LayerType.Popup);
-			SingletonMono<GameManager>.Instance.SetPausePlayBattle(true);
-		}
-		else {
-			Util.SetLayer(popup, LayerType.UI);
-		}
+		Util.SetLayer(GameObject.Find("/UI Root/Popup/PopupGameOver").transform, LayerType.UI);
 	}
 
 	void ClosePopup() {

@@ -50,7 +50,7 @@ public class PurchasePopup3 : MonoBehaviour {
 			confirmPopupEvent(true);
 		}
 		
-		// All popups close before the store opens, so none stays over the store.
+		// All popups but the game-over one close before the store opens.
 		SingletonMono<UIManager>.Instance.AllPopupClose();
 		SingletonMono<UIManager>.Instance.ShowMenu(GameMenu.Store);
 	}

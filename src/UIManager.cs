@@ -855,9 +855,10 @@ public class UIManager : SingletonMono<UIManager>
 			}
 		}
 
+		// The game-over popup stays: only its Restart, Revive or count end a game over.
 		foreach(Transform go in popupRoot.transform)
 		{
-			if(go.gameObject.activeSelf)
+			if(go.gameObject.activeSelf && go.name != "PopupGameOver")
 				PopupAnimation(go.Find("Popup").gameObject, PopupAnimationType.Close);
 		}
 	}

@@ -41,9 +41,10 @@ public class UserData {
 	public string lastPvPDate;
 	public bool reviewed;
 
-	public int PvP3Power;
-	public int PvP5Power;
-	public int PvP8Power;
+	// The team's current power for 3, 5 and 8 units.
+	public int PvP3Power { get { return GetBattlePower(3); } }
+	public int PvP5Power { get { return GetBattlePower(5); } }
+	public int PvP8Power { get { return GetBattlePower(8); } }
 
 	public SlotData[] characterSlot = new SlotData[Global.MAX_CHARACTER_SLOT];
 	public List<CharacterData> characterDataList = new List<CharacterData>();
@@ -107,7 +108,6 @@ public class UserData {
 		SetPvPRecord(0, FromJson(PvP3Data));
 		SetPvPRecord(1, FromJson(PvP5Data));
 		SetPvPRecord(2, FromJson(PvP8Data));
-		UpdatePvPPower();
 
 		loadComplete = true;
 		if (!isAlly) LoadPortrait();
@@ -167,7 +167,6 @@ public class UserData {
 		PvP3Data = ToJson(new List<int> { pvpWin[0], pvpLoose[0] });
 		PvP5Data = ToJson(new List<int> { pvpWin[1], pvpLoose[1] });
 		PvP8Data = ToJson(new List<int> { pvpWin[2], pvpLoose[2] });
-		UpdatePvPPower();
 
 		SingletonMono<WWWManager>.Instance.SaveGameData();
 	}
@@ -332,12 +331,6 @@ public class UserData {
 			count--;
 		}
 		return power;
-	}
-
-	void UpdatePvPPower() {
-		PvP3Power = GetBattlePower(3);
-		PvP5Power = GetBattlePower(5);
-		PvP8Power = GetBattlePower(8);
 	}
 	#endregion
 }

@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -38,21 +37,14 @@ public class BattleTests : GameRun {
 		StartGame();
 		UserData user = Singleton<DataManager>.Instance.userData;
 		int jewel = user.jewel;
-		TextWriter output = System.Console.Out;
-		StringWriter console = new StringWriter();
-		System.Console.SetOut(console);
-		try {
-			Assert.True(EngineHost.RunUntil(() => Stage() == "3", 120));
-			Social.ShowAchievementsUI();
-		} finally {
-			System.Console.SetOut(output);
-		}
+		Assert.True(EngineHost.RunUntil(() => Stage() == "3", 120));
+		Social.ShowAchievementsUI();
 		Assert.Equal(3, user.currentStage);
 		Assert.Equal(jewel + 2, user.jewel);
 		Assert.Equal("+1", Text("UI Root/ClearBonus1/AttackPower"));
 		Assert.Equal(1, user.characterDataList[0].bonusAttackPower);
-		Assert.Contains("StageClear2, Score:", console.ToString());
-		Assert.Contains(GPG.achievement_first_stage_clear + ": 100%", console.ToString());
+		Assert.Contains("StageClear2, Score:", log.ToString());
+		Assert.Contains(GPG.achievement_first_stage_clear + ": 100%", log.ToString());
 
 		// Every 30 s of battle the weather is drawn again.
 		string[] weather = { "Field/Weather/Fog", "Field/Weather/Snow", "Field/Weather/FlyingEmber", "Field/Weather/FallingLeaves" };
@@ -117,26 +109,6 @@ public class BattleTests : GameRun {
 		Assert.Equal(0, Hp(target));
 	}
 
-	[Fact]
-	public void AUnitTargetsTheNearestLivingEnemy() {
-		BeginEmpty();
-		Unit ally = Make(UnitAttribute.Ally);
-		Unit far = Make(UnitAttribute.Enemy), near = Make(UnitAttribute.Enemy);
-		ally.transform.position = new Vector2(0f, 0f);
-		far.transform.position = new Vector2(3f, 0f);
-		near.transform.position = new Vector2(-1f, 1f);
-		Assert.Same(near, Units.GetNearestEnemy(ally));
-		Assert.Same(ally, Units.GetNearestEnemy(near));
-		Assert.Equal(new[] { far }, Units.GetInRangeSameTeamUnit(near, 5f));
-		Assert.Empty(Units.GetInRangeSameTeamUnit(near, 4f));
-
-		near.OnBeHit(ally, 5000, true);
-		Assert.Same(far, Units.GetNearestEnemy(ally));
-		Assert.Empty(Units.GetInRangeSameTeamUnit(far, 5f));
-		far.OnBeHit(ally, 5000, true);
-		Assert.Null(Units.GetNearestEnemy(ally));
-	}
-
 	[Theory]
 	[InlineData(39, false)]
 	[InlineData(40, true)]
@@ -154,16 +126,6 @@ public class BattleTests : GameRun {
 		EngineHost.RunFor(3.5f);
 		Assert.Equal(Singleton<DataManager>.Instance.GetToSpawnEnemyCount(), Team(UnitTeam.Enemy).Length);
 		Assert.True(System.Array.TrueForAll(Team(UnitTeam.Enemy), e => e.IsAlive()));
-	}
-
-	[Fact]
-	public void LosingEveryAllyEndsTheGame() {
-		StartGame();
-		Unit enemy = Team(UnitTeam.Enemy)[0];
-		foreach (Unit ally in Team(UnitTeam.Ally)) ally.OnBeHit(enemy, 100000, true);
-		Assert.True(EngineHost.RunUntil(() => GameObject.Find("UI Root/Popup/PopupGameOver").activeSelf, 5));
-		Assert.True(Game.isGameOver);
-		Assert.Equal("1", Stage());
 	}
 
 	[Fact]

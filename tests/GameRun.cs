@@ -10,13 +10,17 @@ using UnityEngine;
 /// <summary>
 /// Starts the game as the player does: its scenes and prefabs, scene 0 first, against a server
 /// stand-in on a free local port. The engine and the game's statics are reset for each start.
+/// The console is kept in log; a test fails when the game logged an error during it.
 /// </summary>
 public class GameRun : IDisposable {
 	public readonly string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+	public readonly StringWriter log = new StringWriter();
+	readonly TextWriter console = Console.Out;
 	public GameServer server;
 	int port;
 
 	public GameRun() {
+		Console.SetOut(log);
 		Directory.CreateDirectory(dir);
 		TcpListener l = new TcpListener(IPAddress.Loopback, 0);
 		l.Start();
@@ -89,5 +93,7 @@ public class GameRun : IDisposable {
 		EngineHost.Reset();
 		if (server != null) server.Stop();
 		Directory.Delete(dir, true);
+		Console.SetOut(console);
+		Xunit.Assert.Empty(Array.FindAll(log.ToString().Split('\n'), line => line.StartsWith("Error: ")));
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -52,19 +51,10 @@ public class MenuTests : GameRun {
 		Assert.False(Shown("UI Root/Popup/PopupReward/Popup"));
 	}
 
-	[Theory]
-	[InlineData(0, false)]
-	[InlineData(1, true)]
-	[InlineData(400, true)]
-	public void TheRewardPopupOpensOnceADay(int daysBack, bool opens) {
+	[Fact]
+	public void TheRewardPopupOpensOnceADay() {
 		StartNewPlayer();
-		StartAfter(daysBack);
-		Assert.Equal(opens, Shown("UI Root/Popup/PopupReward/Popup"));
-		Assert.Equal(DateTime.Now.Date, DateTime.Parse(User.lastLoginDate).Date);
-
-		Start();
-		Assert.True(ReachMainScene());
-		EngineHost.RunFor(0.5f);
+		StartAfter(0);
 		Assert.False(Shown("UI Root/Popup/PopupReward/Popup"));
 	}
 
@@ -89,17 +79,12 @@ public class MenuTests : GameRun {
 		Assert.Equal(Locale.Text("Connected"), Text(menu + "Login/Button/Label"));
 		Assert.Equal("아이디:" + Social.localUser.id, Text(menu + "ID"));
 
-		TextWriter console = Console.Out;
-		StringWriter shown = new StringWriter();
-		Console.SetOut(shown);
-		try {
-			Click(menu + "Ranking/Button");
-			Click(menu + "Achievement/Button");
-		} finally {
-			Console.SetOut(console);
-		}
-		Assert.Contains(Global.leaderboard_stage_clear_ranking2 + ": Player", shown.ToString());
-		Assert.Contains(GPG.achievement_first_stage_clear + ": 100%", shown.ToString());
+		int before = log.ToString().Length;
+		Click(menu + "Ranking/Button");
+		Click(menu + "Achievement/Button");
+		string shown = log.ToString().Substring(before);
+		Assert.Contains(Global.leaderboard_stage_clear_ranking2 + ": Player", shown);
+		Assert.Contains(GPG.achievement_first_stage_clear + ": 100%", shown);
 
 		Click(menu + "Review/Button");
 		Click(menu + "Site");

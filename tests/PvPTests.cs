@@ -14,9 +14,10 @@ public class PvPTests : GameRun {
 		Assert.True(ReachMainScene());
 	}
 
-	// A second user: started once and quit, which saves its team and powers on the server.
-	void SaveSecondUser() {
-		Play("device-2");
+	// Another user: started once with its archer's attack at level and quit, which saves its team and powers on the server.
+	void SaveUser(string device, int attackLevel) {
+		Play(device);
+		Singleton<DataManager>.Instance.userData.characterDataList[0].UpgradeLevel[(int)UpgradeType.Attack] = attackLevel;
 		Game.GameQuit();
 		Assert.True(EngineHost.RunUntil(() => EngineHost.quitRequested, 5));
 	}
@@ -41,15 +42,18 @@ public class PvPTests : GameRun {
 	[Fact]
 	public void AnOpponentFoundOnTheServerIsFoughtAndTheWinPaidAndRecorded() {
 		StartServer();
-		SaveSecondUser();
+		SaveUser("device-2", 3);
+		SaveUser("device-3", 0);
 		Play();
-		UserData user = Player();
+		UserData user = Player(10, 6);
 		int jewel = user.jewel;
 
 		Click(panel + "PVP3");
 		Assert.False(ButtonsEnabled());
 		Assert.True(EngineHost.RunUntil(() => Shown("UI Root/PvP/Popup/OpponentName"), 5));
 		Assert.Equal("hello", Text("UI Root/PvP/Popup/OpponentName"));
+		// The user closest to the team's power now, not to its power when loaded.
+		Assert.Equal("device-2", Singleton<DataManager>.Instance.opponentUserData.userID);
 		Assert.True(EngineHost.RunUntil(() => Shown("UI Root/PvP/Popup2"), 10));
 		Assert.Equal("5", GameObject.Find("UI Root/PvP/Popup2/Count").GetComponent<tk2dTextMesh>().text);
 
@@ -83,7 +87,6 @@ public class PvPTests : GameRun {
 	[InlineData(PvPType.PVP8, 10, 3, "Require 6 or more units.")]
 	public void ARefusedSearchSaysWhyAndEnablesTheButtonsAgain(PvPType pvpType, int minutesAgo, int attackLevel, string reason) {
 		StartServer();
-		SaveSecondUser();
 		Play();
 		Player(minutesAgo, attackLevel);
 

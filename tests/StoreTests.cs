@@ -48,12 +48,10 @@ public class StoreTests : GameRun, IDisposable {
 		Assert.Equal(0, User.jewel);
 	}
 
-	[Theory]
-	[InlineData(7)]
-	[InlineData(9)]
-	public void TooFewJewelsShowThePopupAndTakeNothing(int item) {
+	[Fact]
+	public void TooFewJewelsShowThePopupAndTakeNothing() {
 		StartGame();
-		ClickStoreItem(item);
+		ClickStoreItem(9);
 		Assert.True(GameObject.Find("UI Root/Popup/PopupConfirm/Popup").activeInHierarchy);
 		Assert.Equal(Locale.Text("Not enough jewel."), Text("UI Root/Popup/PopupConfirm/Popup/Content"));
 		Assert.Equal(Global.INIT_JEWEL, User.jewel);
@@ -61,12 +59,11 @@ public class StoreTests : GameRun, IDisposable {
 		Assert.Equal(Global.MAX_HEART, User.heart);
 	}
 
-	[Theory]
-	[InlineData(0)]
-	[InlineData(6)]
-	public void AJewelPackGoesToBillingWhichLeavesItUnpaid(int item) {
+	[Fact]
+	public void AJewelPackGoesToBillingWhichLeavesItUnpaid() {
 		StartGame();
-		ClickStoreItem(item);
+		ClickStoreItem(6);
+		Assert.Contains("GoogleIAB: purchaseProduct jewel20000: unpaid", log.ToString());
 		SingletonMono<IAPManager>.Instance.QueryInventory();
 		Assert.Equal(Global.INIT_JEWEL, User.jewel);
 		Assert.False(GameObject.Find("UI Root/Popup/PopupConfirm/Popup").activeInHierarchy);

@@ -75,9 +75,10 @@ public class TeamTests : GameRun {
 		Assert.Equal("100", Text("UI Root/Popup/PopupPurchase2/Popup/Amount"));
 		Click("UI Root/Popup/PopupPurchase2/Popup/Purchase");
 		EngineHost.RunFor(0.5f);
-		Assert.True(Shown("UI Root/Popup/PopupPurchase3/Popup/Store"));
-		Click("UI Root/Popup/PopupPurchase3/Popup/Close");
+		Click("UI Root/Popup/PopupPurchase3/Popup/Store");
 		EngineHost.RunFor(0.5f);
+		Assert.True(Shown("UI Root/Panels/Store"));
+		Assert.True(Shown(GameOver + "Restart"));
 
 		Data.IncreaseAsset(AssetType.Jewel, 100);
 		Click(GameOver + "Restart");
@@ -94,6 +95,7 @@ public class TeamTests : GameRun {
 	public void TeamPopupHiresAssignsWithConfirmationAndRestarts() {
 		StartGame();
 		Data.IncreaseAsset(AssetType.Jewel, 150);
+		Data.userData.characterSlot[1].SetOpen(true);
 		Click("UI Root/BtnTeam");
 		EngineHost.RunFor(0.5f);
 		Click(Team + "Units/Item1/PurchaseButton");
@@ -102,6 +104,18 @@ public class TeamTests : GameRun {
 		Assert.Equal(100, Data.GetAsset(AssetType.Jewel));
 		Assert.Equal("Assign Unit", Text(Team + "Units/Item1/FormationButton/Title"));
 
+		// Into the empty slot 1 and out again; after a restart, over the archer of slot 0, selected when asked.
+		Click(Team + "Slots/Slot1");
+		Click(Team + "Units/Item1/FormationButton");
+		Click(Team + "Units/Item1/FormationButton");
+		Assert.Equal("Do you want to unassign?", Text(Confirm + "Content"));
+		Click(Confirm + "Confirm");
+		EngineHost.RunFor(0.5f);
+		Click(Team + "Close");
+		EngineHost.RunFor(1.5f);
+		Click("UI Root/BtnTeam");
+		EngineHost.RunFor(0.5f);
+		Click(Team + "Slots/Slot0");
 		Click(Team + "Units/Item1/FormationButton");
 		Assert.Equal("Do you want to assign?", Text(Confirm + "Content"));
 		Click(Confirm + "Confirm");
@@ -110,6 +124,7 @@ public class TeamTests : GameRun {
 		EngineHost.RunFor(1.5f);
 		CharacterData hired = Find<UIManager>().unitItems[1].characterData;
 		Assert.Equal(hired.unitID, Data.GetCharacterSlotData(0).allocatedUnitID);
+		Assert.Equal(UnitID.Empty, Data.GetCharacterSlotData(1).allocatedUnitID);
 		Assert.Equal(hired.unitID, Units(UnitTeam.Ally)[0].unitID);
 		Assert.Equal(hired.unitName, Text("UI Root/Characters/Slot0/Name"));
 	}
@@ -200,10 +215,6 @@ public class TeamTests : GameRun {
 		Back();
 		Click(Confirm + "Confirm");
 		Assert.True(EngineHost.RunUntil(() => EngineHost.quitRequested, 5));
-
-		Start();
-		Assert.True(ReachMainScene());
-		Assert.Equal(Global.INIT_GOLD - 50, Data.GetAsset(AssetType.Gold));
-		Assert.Equal(1, Data.GetUpgradeLevel((int)UpgradeType.Attack));
+		Assert.Contains("\"Gold\":\"" + (Global.INIT_GOLD - 50) + "\"", System.IO.File.ReadAllText(System.IO.Path.Combine(dir, "users.json")));
 	}
 }

@@ -7,7 +7,6 @@ using LitJson;
 namespace UnityEngine {
 	public enum SystemLanguage {
 		English = 10,
-		Japanese = 22,
 		Korean = 23,
 	}
 

@@ -73,12 +73,7 @@ namespace UnityEngine {
 			GUI.labels.Clear();
 			foreach (MonoBehaviour mb in Behaviours()) if (mb.started && Live(mb)) Call(mb, "OnGUI");
 
-			while (toDestroy.Count > 0) {
-				Object[] list = toDestroy.ToArray();
-				toDestroy.Clear();
-				foreach (Object o in list) DestroyNow(o);
-			}
-
+			// A level loads before the end-of-frame destroy, so what its objects destroy in Awake never updates.
 			foreach (AsyncOperation op in loads.ToArray()) {
 				op.progress = 0.9f;
 				if (!op.allowSceneActivation) continue;
@@ -86,6 +81,12 @@ namespace UnityEngine {
 				LoadScene(op.level);
 				op.progress = 1;
 				op.isDone = true;
+			}
+
+			while (toDestroy.Count > 0) {
+				Object[] list = toDestroy.ToArray();
+				toDestroy.Clear();
+				foreach (Object o in list) DestroyNow(o);
 			}
 		}
 

@@ -45,7 +45,6 @@ namespace UnityEngine {
 		internal static double now;
 
 		public static float deltaTime { get; internal set; }
-		public static float time { get { return (float)now; } }
 		public static int frameCount { get; internal set; }
 	}
 
@@ -59,7 +58,7 @@ namespace UnityEngine {
 		public const int NeverSleep = -1;
 	}
 
-	public enum DeviceType { Unknown, Handheld, Console, Desktop }
+	public enum DeviceType { Desktop }
 
 	public static class SystemInfo {
 		public static DeviceType deviceType { get { return DeviceType.Desktop; } }

@@ -40,8 +40,7 @@ namespace GooglePlayGames {
 		}
 
 		public void LoadScores(string leaderboardID, Action<IScore[]> callback) {
-			long score;
-			if (scores.TryGetValue(leaderboardID, out score)) callback(new IScore[] { new Score(player.id, score) });
+			if (scores.ContainsKey(leaderboardID)) callback(new IScore[] { new Score(player.id) });
 			else callback(new IScore[0]);
 		}
 
@@ -69,11 +68,9 @@ namespace GooglePlayGames {
 
 		class Score : IScore {
 			public string userID { get; private set; }
-			public long value;
 
-			public Score(string userID, long value) {
+			public Score(string userID) {
 				this.userID = userID;
-				this.value = value;
 			}
 		}
 	}

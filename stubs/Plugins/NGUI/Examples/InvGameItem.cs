@@ -6,7 +6,6 @@ public class InvGameItem {
 	public Quality quality = Quality.Sturdy;
 	public int itemLevel = 1;
 
-	public int baseItemID { get; private set; }
 	public InvBaseItem baseItem { get; private set; }
 
 	public string name {
@@ -14,7 +13,6 @@ public class InvGameItem {
 	}
 
 	public InvGameItem(int id, InvBaseItem bi) {
-		baseItemID = id;
 		baseItem = bi;
 	}
 }

@@ -1,30 +1,22 @@
-// Stand-in for NGUI's inventory example UIItemStorage: a fixed number of item places.
+// Stand-in for NGUI's inventory example UIItemStorage: item places by index.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UIItemStorage : MonoBehaviour {
-	public int maxItemCount = 8;
-
-	List<InvGameItem> mItems = new List<InvGameItem>();
-
-	public List<InvGameItem> items {
-		get {
-			while (mItems.Count < maxItemCount) mItems.Add(null);
-			return mItems;
-		}
-	}
+	Dictionary<int, InvGameItem> mItems = new Dictionary<int, InvGameItem>();
 
 	public InvGameItem GetItem(int slot) {
-		return slot < items.Count ? items[slot] : null;
+		InvGameItem item;
+		mItems.TryGetValue(slot, out item);
+		return item;
 	}
 
 	/// <summary>
-	/// Puts the item in the place and returns the previous one; past the last place the item comes back.
+	/// Puts the item in the place and returns the previous one.
 	/// </summary>
 	public InvGameItem Replace(int slot, InvGameItem item) {
-		if (slot >= maxItemCount) return item;
-		InvGameItem prev = items[slot];
-		items[slot] = item;
+		InvGameItem prev = GetItem(slot);
+		mItems[slot] = item;
 		return prev;
 	}
 }
