@@ -36,6 +36,7 @@ public static class Program {
 		case "":
 			break;
 		case "click":
+			EngineHost.StartNew();
 			GameObject go = Find(arg);
 			if (go != null) UICamera.Notify(go, "OnClick", null);
 			EngineHost.Frame(step);

@@ -51,12 +51,7 @@ namespace UnityEngine {
 			Time.frameCount++;
 			Input.NextFrame();
 
-			foreach (MonoBehaviour mb in Behaviours()) {
-				if (!mb.started && mb.awoken && Live(mb)) {
-					mb.started = true;
-					Call(mb, "Start");
-				}
-			}
+			StartNew();
 			foreach (MonoBehaviour mb in Behaviours()) if (mb.started && Live(mb)) Call(mb, "Update");
 
 			foreach (Coroutine c in coroutines.ToArray()) {
@@ -87,6 +82,16 @@ namespace UnityEngine {
 				Object[] list = toDestroy.ToArray();
 				toDestroy.Clear();
 				foreach (Object o in list) DestroyNow(o);
+			}
+		}
+
+		// Start for each behaviour awoken since; input reaches a loaded scene only after this, as in Unity.
+		public static void StartNew() {
+			foreach (MonoBehaviour mb in Behaviours()) {
+				if (!mb.started && mb.awoken && Live(mb)) {
+					mb.started = true;
+					Call(mb, "Start");
+				}
 			}
 		}
 
