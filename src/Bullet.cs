@@ -231,7 +231,7 @@ public class Bullet : MonoBehaviour {
 						}
 					}
 					else {
-						base.gameObject.SetActive(false);
+						DestroyObject(this.gameObject);
 					}
 				}
 				else {

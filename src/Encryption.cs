@@ -44,7 +44,7 @@ public class Encryption{
 			using (ICryptoTransform decryptor = rijn.CreateDecryptor(rijnKey, rijnIV)){
 				using (CryptoStream cs = new CryptoStream(ms, decryptor, CryptoStreamMode.Read)){
 					using (StreamReader sr = new StreamReader(cs)){
-						output = sr.ReadToEnd();
+						output = sr.ReadToEnd().TrimEnd('\0');
 					}
 				}
 			}

@@ -68,14 +68,15 @@ public class GPGSManager : SingletonMono<GPGSManager> {
             Social.ReportScore(score, sBoard, (bool success) => {
             });
         } else {
-            // First report for a board this session: if the player already appears in loaded
-            // scores the value becomes score + 1, otherwise the stored 0 is reported.
+            // First report for a board this session: the player's loaded count plus 1, or 1 when
+            // the player has no entry yet.
             if (myScores[(int)bt] == 0) {
                 Social.LoadScores(sBoard, scores => {
+                    myScores[(int)bt] = 1;
                     if (scores.Length > 0) {
                         for (int i = 0; i < scores.Length; i++) {
                             if (scores[i].userID == Social.localUser.id) {
-                                myScores[(int)bt] = score + 1;
+                                myScores[(int)bt] = scores[i].value + 1;
                                 break;
                             }
                         }

@@ -188,7 +188,7 @@ public class GameManager : SingletonMono<GameManager> {
 
     public int GetMaxClearedStage()
     {
-        return stage;
+        return Singleton<DataManager>.Instance.userData.maxClearStage;
     }
 
     public void GameQuitPopup()

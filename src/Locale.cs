@@ -16,11 +16,12 @@ public class Locale
 
 	/// <summary>
 	/// Init must run before any lookup, or Text(string) finds nothing and returns the English.
-	/// Dictionary.Add throws on a duplicate key, so a second call to Init, or any repeated key in
-	/// this list, throws ArgumentException.
+	/// Dictionary.Add throws on a duplicate key, so any repeated key in this list throws
+	/// ArgumentException; a second call (a retried start) fills the table anew.
 	/// </summary>
 	public static void Init()
 	{
+		dict.Clear();
 
 		dict.Add ("Duran", new string[] {"듀란", "" });
 		dict.Add ("Klein", new string[] {"클레인", "" });

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Jewel purchase confirmation; what it buys depends on the runtime type of the caller, and a null
-/// caller means one heart.
+/// caller or the game-over popup means one heart.
 /// </summary>
 public class PurchasePopup2 : MonoBehaviour {
 	private Object caller;
@@ -43,7 +43,7 @@ public class PurchasePopup2 : MonoBehaviour {
 				GetUpgradeButton().OnClickUpgrade(true);
 			} else if(caller is SkillItemButton) {
 				GetSkillItem().DoPurchase();
-			} else if(caller == null) {
+			} else if(caller == null || caller is GameOverPopup) {
 				Singleton<DataManager>.Instance.IncreaseAsset(AssetType.Heart, heartAmount);
 			}
 			OnClickClose();
@@ -89,7 +89,7 @@ public class PurchasePopup2 : MonoBehaviour {
 			needAmount = GetSkillItem().GetNeedAmount();
 			content.text = Locale.Text("Do you want to upgrade the skill?");
 		}
-		else if(caller == null) {
+		else if(caller == null || caller is GameOverPopup) {
 			heartAmount = 1;
 			needAmount = DataManager.GetJewelAmountByAsset(AssetType.Heart, heartAmount);
 			content.text = string.Format(Locale.Text(DictStringType.BuyNotEnoughHeart), heartAmount);

@@ -60,13 +60,12 @@ public class PvPItemButton : MonoBehaviour {
 	}
 	
 	void OnOpponentFoundEvent(UserData opponent) {
+		// Unsubscribe on every answer, so a later search adds the handler once.
+		WWWManager.opponentFoundEvent -= OnOpponentFoundEvent;
 		if(opponent != null) {
 			Singleton<DataManager>.Instance.userData.SetLastPvPDateNow();
 			Singleton<DataManager>.Instance.opponentUserData = opponent;
 			SingletonMono<UIManager>.Instance.ShowPvPContainer(this);
-			// Unsubscribe only when an opponent is found; if none is found the handler stays
-			// subscribed and a later search adds it again.
-			WWWManager.opponentFoundEvent -= OnOpponentFoundEvent;
 		} else {
 			SingletonMono<UIManager>.Instance.ShowConfirmPopup(ConfirmPopupType.NotFoundOpponent);
 			ResetButton();

@@ -65,7 +65,7 @@ public class SkillDataInfo
 	public float GetRemainCoolTimeRatio()
 	{
 		if (canUseSkill)
-			return 0;
+			return 1;
 
 		// This is the elapsed fraction, going from 0 up to 1, not the remaining fraction. A zero
 		// coolTime here divides to Infinity or NaN.

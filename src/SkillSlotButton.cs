@@ -77,7 +77,7 @@ public class SkillSlotButton : MonoBehaviour {
                 iconReady.color = new Color(color.r, color.g, color.b, sumTime / duringTime);
             } else {
                 iconReady.transform.localScale = new Vector3(1f, 1f, 1f);
-                iconReady.color = iconReady.color;
+                iconReady.color = color;
                 iconReady.gameObject.SetActive(false);
                 break;
             }

@@ -121,7 +121,7 @@ public static class Util
     }
 
     // 逐帧改变 Sprite 高度为 height，运行时间 runTime 秒。
-    public static void UIWidgetHeightSizeTo(UISprite sprite, int height, float runTime)
+    public static System.Collections.IEnumerator UIWidgetHeightSizeTo(UISprite sprite, int height, float runTime)
     {
         Vector2 oldHp = new Vector2(0, sprite.height);
         Vector2 curHp = new Vector2(0, height);
@@ -142,7 +142,7 @@ public static class Util
                 valueResult = Interpolate.EaseInOutCubic(startValue, oldValue, time / runTime);
 
                 diffValue = valueResult - valueOldTemp;
-                valueOldTemp = diffValue;
+                valueOldTemp = valueResult;
 
                 valueResult = diffValue;
 
@@ -152,6 +152,7 @@ public static class Util
 
                     valueResult -= 1f;
                 }
+                yield return null;
             }
             else
             {

@@ -137,6 +137,7 @@ public class WWWManager : SingletonMono<WWWManager> {
 
         if (www.error != null) {
             Debug.Log("error");
+            Util.ShowPopup(SystemPopupType.ConnectError, string.Empty);
         }
         else {
             JsonData json = JsonMapper.ToObject(www.text);
@@ -161,7 +162,9 @@ public class WWWManager : SingletonMono<WWWManager> {
     IEnumerator coLoadImage(string url, bool isAlly) {
         WWW www = new WWW (url);
         yield return www;
-		Sprite sprite = Sprite.Create(www.texture, new Rect(0, 0, 96, 96), Vector2.zero);
+		Sprite sprite = null;
+		if (www.error == null && www.texture.width >= 96 && www.texture.height >= 96)
+			sprite = Sprite.Create(www.texture, new Rect(0, 0, 96, 96), Vector2.zero);
 		if (sprite != null) {
            if (isAlly) SingletonMono<UIManager>.Instance.portraitAlly.sprite = sprite;
            else SingletonMono<UIManager>.Instance.portraitOpponent.sprite = sprite;
@@ -307,6 +310,10 @@ public class WWWManager : SingletonMono<WWWManager> {
         yield return www;
 
 		ieSaveGameData = null;
+		if (www.error != null) {
+			Debug.Log("coSaveGameData() error:" + www.error);
+			DataManager.Instance.userData.SetNeedToSave();
+		}
     }
     #endregion
 }

@@ -37,13 +37,15 @@ public class BattleTests : GameRun {
 		StartGame();
 		UserData user = Singleton<DataManager>.Instance.userData;
 		int jewel = user.jewel;
+		// The stage clears count on from the player's entry on the board.
+		Social.ReportScore(40, Global.leaderboard_stage_clear_ranking2, success => { });
 		Assert.True(EngineHost.RunUntil(() => Stage() == "3", 120));
 		Social.ShowAchievementsUI();
 		Assert.Equal(3, user.currentStage);
 		Assert.Equal(jewel + 2, user.jewel);
 		Assert.Equal("+1", Text("UI Root/ClearBonus1/AttackPower"));
 		Assert.Equal(1, user.characterDataList[0].bonusAttackPower);
-		Assert.Contains("StageClear2, Score:", log.ToString());
+		Assert.Contains("StageClear2, Score:42", log.ToString());
 		Assert.Contains(GPG.achievement_first_stage_clear + ": 100%", log.ToString());
 
 		// Every 30 s of battle the weather is drawn again.

@@ -111,6 +111,8 @@ public class PvPTests : GameRun {
 		Assert.True(ButtonsEnabled());
 		Assert.Equal("Search", Text(panel + "PVP3/Label"));
 		Assert.False(Game.searchingOpponent);
+		// The button no longer listens, so the next search's answer reaches it once.
+		Assert.Null(typeof(WWWManager).GetField("opponentFoundEvent", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null));
 		Click("UI Root/Popup/PopupConfirm/Popup/Confirm");
 		Assert.True(EngineHost.RunUntil(() => !Game.IsPauseBattle(), 2));
 		Assert.False(Game.isPvPMode);

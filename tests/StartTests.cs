@@ -63,9 +63,18 @@ public class StartTests : GameRun {
 		Assert.True(EngineHost.quitRequested);
 	}
 
-	[Fact]
-	public void ConnectErrorRetriesFromSceneZero() {
-		Start();
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void ConnectErrorRetriesFromSceneZero(bool lostBeforeTheDataLoad) {
+		if (lostBeforeTheDataLoad) {
+			StartServer();
+			Start();
+			EngineHost.RunFor(1f);
+			server.Stop();
+		} else {
+			Start();
+		}
 		Assert.True(EngineHost.RunUntil(() => SystemPopup() != null, 10));
 		Assert.Equal("Connect Error", SystemPopup().title.text);
 
@@ -94,6 +103,31 @@ public class StartTests : GameRun {
 		Assert.Equal(2, user.characterDataList[0].skillList[1].level);
 		Assert.True(user.characterSlot[1].isOpen);
 		Assert.Equal(1, user.GetTotalWin());
+	}
+
+	[Fact]
+	public void ASaveThatFailsIsSentAgainOnceTheServerIsBack() {
+		StartGame();
+		server.Stop();
+		Singleton<DataManager>.Instance.IncreaseAsset(AssetType.Gold, 123);
+		SingletonMono<GameManager>.Instance.GameQuit();
+		EngineHost.RunFor(1f);
+		StartServer();
+		Assert.True(EngineHost.RunUntil(() => EngineHost.quitRequested, 5));
+
+		Start();
+		Assert.True(ReachMainScene());
+		Assert.Equal(Global.INIT_GOLD + 123, Singleton<DataManager>.Instance.userData.gold);
+	}
+
+	[Fact]
+	public void AFailedPortraitDownloadIsSkippedAndReported() {
+		StartGame();
+		server.Stop();
+		UserData user = Singleton<DataManager>.Instance.userData;
+		user.loadPortrait = false;
+		user.LoadPortrait();
+		Assert.True(EngineHost.RunUntil(() => user.loadPortrait, 5));
 	}
 
 	[Theory]

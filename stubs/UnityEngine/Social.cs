@@ -21,6 +21,7 @@ namespace UnityEngine.SocialPlatforms {
 
 	public interface IScore {
 		string userID { get; }
+		long value { get; }
 	}
 }
 

@@ -40,7 +40,7 @@ namespace GooglePlayGames {
 		}
 
 		public void LoadScores(string leaderboardID, Action<IScore[]> callback) {
-			if (scores.ContainsKey(leaderboardID)) callback(new IScore[] { new Score(player.id) });
+			if (scores.ContainsKey(leaderboardID)) callback(new IScore[] { new Score(player.id, scores[leaderboardID]) });
 			else callback(new IScore[0]);
 		}
 
@@ -68,9 +68,11 @@ namespace GooglePlayGames {
 
 		class Score : IScore {
 			public string userID { get; private set; }
+			public long value { get; private set; }
 
-			public Score(string userID) {
+			public Score(string userID, long value) {
 				this.userID = userID;
+				this.value = value;
 			}
 		}
 	}
