@@ -27,7 +27,7 @@ public class BulletInfo {
 	/// Splash radius around the target; 0 means only the target is hit.
 	/// </summary>
 	public float affectRange = 0f;
-	public Transform parentTranform = null;
+	public Transform parentTransform = null;
 	public float maxFlyDistance = 20f;
 	public Vector2 flyDirection = Vector2.zero;
 	public FactorValueType factorValueType = FactorValueType.Attack;
@@ -87,7 +87,7 @@ public class Bullet : MonoBehaviour {
 			transform.localScale = bi.initScale;
 		
 		// set pos
-		if(bi.parentTranform != null) {
+		if(bi.parentTransform != null) {
 			// With a parent, initPos is local to the parent; otherwise it is a world position.
 			transform.localPosition = bi.initPos;
 		}
@@ -285,7 +285,7 @@ public class Bullet : MonoBehaviour {
 		}
 	}
 
-	void AnimationCompleteDelegate(tk2dSpriteAnimator sprite, tk2dSpriteAnimationClip clip) {
+	void AnimationCompleteDelegate(tk2dSpriteAnimator ani, tk2dSpriteAnimationClip clip) {
 		if(bi.bt == BulletType.Direct) {
 			SetDamage();
 		}
@@ -330,7 +330,7 @@ public class Bullet : MonoBehaviour {
 
 				if(bi.finishEffect != null) {
 					BulletInfo newBullet = bi.finishEffect.GetBulletInfo();
-					newBullet.parentTranform = bi.target.transform;
+					newBullet.parentTransform = bi.target.transform;
 					SingletonMono<BulletManager>.Instance.CreateBullet(newBullet);
 				}
 			}

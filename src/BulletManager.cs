@@ -42,8 +42,8 @@ public class BulletManager : SingletonMono<BulletManager> {
 
     private void StartBullet(BulletInfo bi) {
         GameObject goBullet = Util.CreateGameObject(bi.gpt, bi.skillType.ToString());
-		if (bi.parentTranform != null) {
-	        goBullet.transform.parent = bi.parentTranform;
+		if (bi.parentTransform != null) {
+	        goBullet.transform.parent = bi.parentTransform;
 		} else {
 	        goBullet.transform.parent = bulletContainer.transform;
 		}

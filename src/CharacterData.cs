@@ -77,7 +77,7 @@ public class CharacterData {
 		return GetTotalBattlePower().ToString();
 	}
 
-	public string GetBounsBattlePowerString() {
+	public string GetBonusBattlePowerString() {
 		return bonusAttackPower.ToString();
 	}
 }

@@ -9,7 +9,7 @@ using LitJson;
 /// </summary>
 public class DataManager : Singleton<DataManager> {
     const int goldPerJewel         = 10;
-    const int heartPerJewel        = 100;
+    const int jewelPerHeart        = 100;
     const int restartCount         = 30;
     const int needToRestartHeart   = 1;
     const int needToReviveJewel    = 20;
@@ -38,7 +38,7 @@ public class DataManager : Singleton<DataManager> {
     public void Init() {
         Locale.Init();
         SetLanguage();
-        GetPrefabData();
+        GetPrefsData();
 
         // The handler is attached after LoadFromServer starts, so a load that completes
         // synchronously inside that call would not raise loadCompleteEvent.
@@ -56,10 +56,10 @@ public class DataManager : Singleton<DataManager> {
     }
 
     /// <summary>
-    /// "SavedData" marks that the other keys were written; GetPrefabData ignores them until it is
+    /// "SavedData" marks that the other keys were written; GetPrefsData ignores them until it is
     /// 1, so first-run defaults stay in force.
     /// </summary>
-    public void SaveToPrefab() {
+    public void SaveToPrefs() {
         PlayerPrefs.SetInt("SavedData",1);
         PlayerPrefs.SetInt("AutoRestart", Convert.ToInt32(autoRestart));
         PlayerPrefs.SetInt("AutoRevive",  Convert.ToInt32(autoRevive));
@@ -71,7 +71,7 @@ public class DataManager : Singleton<DataManager> {
     /// Without the SavedData flag every GetInt returns 0, which would turn sound and music off; the
     /// check keeps the field defaults instead.
     /// </summary>
-    void GetPrefabData() {
+    void GetPrefsData() {
         if (PlayerPrefs.GetInt("SavedData") == 1) {
             autoRestart   = Convert.ToBoolean(PlayerPrefs.GetInt("AutoRestart"));
             autoRevive    = Convert.ToBoolean(PlayerPrefs.GetInt("AutoRevive"));
@@ -222,7 +222,7 @@ public class DataManager : Singleton<DataManager> {
     /// +1 before the formulas.
     /// </summary>
     public void SetUnitAttackData(Unit unit) {
-        UnitClass uc = UnitManager.GetUnitType(unit);
+        UnitClass uc = UnitManager.GetUnitClass(unit);
         UpgradeType ut;
         if (uc == UnitClass.Mage) ut = UpgradeType.SpellPower;
         else if (unit.unitType == UnitType.Tanker) ut = UpgradeType.MaxHP;
@@ -247,7 +247,7 @@ public class DataManager : Singleton<DataManager> {
         GetCharacterData(unit.unitID, isAlly).ResetSkillCooltime();
 
         int level = 0;
-        UnitClass uc = UnitManager.GetUnitType(unit);
+        UnitClass uc = UnitManager.GetUnitClass(unit);
         UpgradeType ut;
         if (uc == UnitClass.Mage) ut = UpgradeType.SpellPower;
         else ut = UpgradeType.Attack;
@@ -310,7 +310,7 @@ public class DataManager : Singleton<DataManager> {
         return cnt;
     }
 
-    public int GetToSpawnOppenentCount() {
+    public int GetToSpawnOpponentCount() {
         int cnt = 0;
         for (int i = 0; i < Global.MAX_CHARACTER_SLOT; i++) {
             if (opponentUserData.characterSlot[i].allocatedUnitID != UnitID.Empty) {
@@ -353,13 +353,13 @@ public class DataManager : Singleton<DataManager> {
     public void SetAutoRestart() {
         autoRestart = !autoRestart;
         if (autoRestart) autoRevive = false;
-        SaveToPrefab();
+        SaveToPrefs();
     }
 
     public void SetAutoRevive() {
         autoRevive = !autoRevive;
         if (autoRevive) autoRestart = false;
-        SaveToPrefab();
+        SaveToPrefs();
     }
 
     public static int GetNeedToRestartHeart() {
@@ -430,7 +430,7 @@ public class DataManager : Singleton<DataManager> {
         // Random.Range with ints excludes the upper bound, and the clamp lifts 0 to 1, so stages
         // up to 60 always give 1 jewel.
         int val = (UnityEngine.Random.Range(0, Mathf.CeilToInt(stage / 30f)));
-        return Mathf.Clamp(val, 1, heartPerJewel);
+        return Mathf.Clamp(val, 1, jewelPerHeart);
     }
 
     /// <summary>
@@ -465,14 +465,14 @@ public class DataManager : Singleton<DataManager> {
 
     /// <summary>
     /// Gold rounds up to whole jewels: 25 gold needs 3. Any other asset multiplies by
-    /// heartPerJewel, so 2 yields 200.
+    /// jewelPerHeart, so 2 yields 200.
     /// </summary>
     public static int GetJewelAmountByAsset(AssetType at, int amount) {
         if (at == AssetType.Gold) {
             int _amount = Mathf.CeilToInt((float)amount / (float)goldPerJewel);
             return _amount;
         } else {
-            int _amount = amount * heartPerJewel;
+            int _amount = amount * jewelPerHeart;
             return _amount;
         }
     }

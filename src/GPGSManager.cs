@@ -40,7 +40,7 @@ public class GPGSManager : SingletonMono<GPGSManager> {
     void LoginCallback(bool result) {
     }
 
-    public void ShowAchiveUI() {
+    public void ShowAchievementsUI() {
         Social.ShowAchievementsUI();
     }
 

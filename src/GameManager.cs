@@ -18,7 +18,7 @@ public class GameManager : SingletonMono<GameManager> {
 
     Vector3 ResetCamera;
     Vector3 Origin;
-    Vector3 Diference;
+    Vector3 Difference;
     bool Drag = false;
 
     void Awake()

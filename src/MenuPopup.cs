@@ -113,7 +113,7 @@ public class MenuPopup : MonoBehaviour {
 	}
 	
 	public void OnClickArchive() {
-		SingletonMono<GPGSManager>.Instance.ShowAchiveUI();
+		SingletonMono<GPGSManager>.Instance.ShowAchievementsUI();
 	}
 	
 	public void OnClickInven() {
@@ -126,11 +126,11 @@ public class MenuPopup : MonoBehaviour {
 	public void OnClickMusic() {
 		if(Singleton<DataManager>.Instance.musicOn) {
 			Singleton<DataManager>.Instance.musicOn = !Singleton<DataManager>.Instance.musicOn;
-			Singleton<DataManager>.Instance.SaveToPrefab();
+			Singleton<DataManager>.Instance.SaveToPrefs();
 			SoundManager.instance.StopBGM();
 		} else {
 			Singleton<DataManager>.Instance.musicOn = !Singleton<DataManager>.Instance.musicOn;
-			Singleton<DataManager>.Instance.SaveToPrefab();
+			Singleton<DataManager>.Instance.SaveToPrefs();
 			SoundManager.instance.PlayBGM(0f, 1f);
 		}
 		SetMusicLabel();
@@ -138,13 +138,13 @@ public class MenuPopup : MonoBehaviour {
 	
 	public void OnClickSound() {
 		if(Singleton<DataManager>.Instance.soundOn) {
-			SoundManager.instance.PauseSound2();
+			SoundManager.instance.PauseSound();
 		} else {
-			SoundManager.instance.ResumeSound2();
+			SoundManager.instance.ResumeSound();
 		}
 		// Pause or resume follows the old value, then the flag is flipped and saved.
 		Singleton<DataManager>.Instance.soundOn = !Singleton<DataManager>.Instance.soundOn;
-		Singleton<DataManager>.Instance.SaveToPrefab();
+		Singleton<DataManager>.Instance.SaveToPrefs();
 		SetSoundLabel();
 	}
 	

@@ -48,7 +48,7 @@ public class Skill {
 
     }
 
-    public void UseKill(Unit unit, Skill skill, bool isAlly = true)
+    public void UseSkill(Unit unit, Skill skill, bool isAlly = true)
     {
         if (SingletonMono<GameManager>.Instance.isPvPMode)
         {

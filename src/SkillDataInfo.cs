@@ -62,12 +62,12 @@ public class SkillDataInfo
 		return GetCoolTime() - detailInfo.sumCoolTime;
 	}
 
-	public float GetRemainCoolTimeRatio()
+	public float GetElapsedCoolTimeRatio()
 	{
 		if (canUseSkill)
 			return 1;
 
-		// This is the elapsed fraction, going from 0 up to 1, not the remaining fraction. A zero
+		// This is the elapsed fraction, going from 0 up to 1. A zero
 		// coolTime here divides to Infinity or NaN.
 		return detailInfo.sumCoolTime / GetCoolTime();
 	}
@@ -127,7 +127,7 @@ public class SkillDataInfo
 			detailInfo.value = 1f + 0.3f * GetLevel();
 			detailInfo.valueText = Locale.Text ("Damage") + ": " + Locale.Text ("Attack") + " +" + Mathf.CeilToInt (detailInfo.value * 100f) + "%";
 			// The cost uses the zero-based level, not GetLevel().
-			detailInfo.neeedAmount = GetAmount (level);
+			detailInfo.needAmount = GetAmount (level);
 			break;
 
 		case SkillType.LightningExplosion:
@@ -135,7 +135,7 @@ public class SkillDataInfo
 			detailInfo.title = Locale.Text ("Lightning") + " lv" + GetLevel ();
 			detailInfo.value = 1f + 0.3f * GetLevel();
 			detailInfo.valueText = Locale.Text ("Damage") + ": " + Locale.Text ("Attack") + " +" + Mathf.CeilToInt (detailInfo.value * 100f) + "%";
-			detailInfo.neeedAmount = GetAmount (level);
+			detailInfo.needAmount = GetAmount (level);
 			break;
 
 		case SkillType.HitEffect4Flash:
@@ -143,7 +143,7 @@ public class SkillDataInfo
 			detailInfo.title = Locale.Text ("Smash") + " lv" + GetLevel ();
 			detailInfo.value = 1f + 0.3f * GetLevel();
 			detailInfo.valueText = Locale.Text ("Damage") + ": " + Locale.Text ("Attack") + " +" + Mathf.CeilToInt (detailInfo.value * 100f) + "%";
-			detailInfo.neeedAmount = GetAmount (level);
+			detailInfo.needAmount = GetAmount (level);
 			break;
 
 		case SkillType.GroundImpact:
@@ -151,7 +151,7 @@ public class SkillDataInfo
 			detailInfo.title = Locale.Text ("Ground Impact") + " lv" + GetLevel ();
 			detailInfo.value = 1f + 0.1f * GetLevel();
 			detailInfo.valueText = Locale.Text ("Damage") + ": " + Locale.Text ("Attack") + " +" + Mathf.CeilToInt (detailInfo.value * 100f) + "%";
-			detailInfo.neeedAmount = GetAmount (level, 2);
+			detailInfo.needAmount = GetAmount (level, 2);
 			break;
 
 		case SkillType.Flare26:
@@ -159,7 +159,7 @@ public class SkillDataInfo
 			detailInfo.title = Locale.Text ("Provocation") + " lv" + GetLevel ();
 			detailInfo.value = 1f + 0.3f * GetLevel();
 			detailInfo.valueText = Locale.Text ("Defence") + ": " + Locale.Text ("Defence") + " +" + Mathf.CeilToInt (detailInfo.value * 100f) + "%";
-			detailInfo.neeedAmount = GetAmount (level);
+			detailInfo.needAmount = GetAmount (level);
 			break;
 
 		case SkillType.LightningBolt:
@@ -167,7 +167,7 @@ public class SkillDataInfo
 			detailInfo.title = Locale.Text ("Lightning") + " lv" + GetLevel ();
 			detailInfo.value = 1f + 0.1f * GetLevel();
 			detailInfo.valueText = Locale.Text ("Damage") + ": " + Locale.Text ("Spell Power") + " +" + Mathf.CeilToInt (detailInfo.value * 100f) + "%";
-			detailInfo.neeedAmount = GetAmount (level, 2);
+			detailInfo.needAmount = GetAmount (level, 2);
 			break;
 
 		case SkillType.HeailngRitual:
@@ -175,7 +175,7 @@ public class SkillDataInfo
 			detailInfo.title = Locale.Text ("Team Heal") + " lv" + GetLevel ();
 			detailInfo.value = 1f + 0.1f * GetLevel();
 			detailInfo.valueText = Locale.Text ("Heal") + ": " + Locale.Text ("Spell Power") + " +" + Mathf.CeilToInt (detailInfo.value * 100f) + "%";
-			detailInfo.neeedAmount = GetAmount (level, 2);
+			detailInfo.needAmount = GetAmount (level, 2);
 			break;
 
 		case SkillType.Virtical17:
@@ -183,7 +183,7 @@ public class SkillDataInfo
 			detailInfo.title = Locale.Text ("Starfall") + " lv" + GetLevel ();
 			detailInfo.value = 1f + 0.1f * GetLevel();
 			detailInfo.valueText = Locale.Text ("Damage") + ": " + Locale.Text ("Spell Power") + " +" + Mathf.CeilToInt (detailInfo.value * 100f) + "%";
-			detailInfo.neeedAmount = GetAmount (level, 2);
+			detailInfo.needAmount = GetAmount (level, 2);
 			break;
 
 		case SkillType.BigFireBall:
@@ -191,7 +191,7 @@ public class SkillDataInfo
 			detailInfo.title = Locale.Text ("Fireball") + " lv" + GetLevel ();
 			detailInfo.value = 1f + 0.1f * GetLevel();
 			detailInfo.valueText = Locale.Text ("Damage") + ": " + Locale.Text ("Spell Power") + " +" + Mathf.CeilToInt (detailInfo.value * 100f) + "%";
-			detailInfo.neeedAmount = GetAmount (level, 2);
+			detailInfo.needAmount = GetAmount (level, 2);
 			break;
 
 		case SkillType.BlackHole:
@@ -199,7 +199,7 @@ public class SkillDataInfo
 			detailInfo.title = Locale.Text ("Blackhole") + " lv" + GetLevel ();
 			detailInfo.value = 1f + 0.1f * GetLevel();
 			detailInfo.valueText = Locale.Text ("Damage") + ": " + Locale.Text ("Spell Power") + " +" + Mathf.CeilToInt (detailInfo.value * 100f) + "%";
-			detailInfo.neeedAmount = GetAmount (level);
+			detailInfo.needAmount = GetAmount (level);
 			break;
 
 		case SkillType.LightningFlash:
@@ -207,7 +207,7 @@ public class SkillDataInfo
 			detailInfo.title = Locale.Text ("Lightning Ball") + " lv" + GetLevel ();
 			detailInfo.value = 1f + 0.1f * GetLevel();
 			detailInfo.valueText = Locale.Text ("Damage") + ": " + Locale.Text ("Spell Power") + " +" + Mathf.CeilToInt (detailInfo.value * 100f) + "%";
-			detailInfo.neeedAmount = GetAmount (level, 2);
+			detailInfo.needAmount = GetAmount (level, 2);
 			break;
 
 		case SkillType.DeathExplosion:
@@ -215,7 +215,7 @@ public class SkillDataInfo
 			detailInfo.title = Locale.Text ("Corpse Explosion") + " lv" + GetLevel ();
 			detailInfo.value = 1f + 0.1f * GetLevel();
 			detailInfo.valueText = Locale.Text ("Damage") + ": " + Locale.Text ("Spell Power") + " +" + Mathf.CeilToInt (detailInfo.value * 100f) + "%";
-			detailInfo.neeedAmount = GetAmount (level, 2);
+			detailInfo.needAmount = GetAmount (level, 2);
 			break;
 
 		case SkillType.Blind:
@@ -225,7 +225,7 @@ public class SkillDataInfo
 			// shows as "+6 Sec".
 			detailInfo.value = 5f + 1f * GetLevel();
 			detailInfo.valueText = Locale.Text ("Debuff") + ": " + Locale.Text ("Duration") + " +" + Mathf.CeilToInt (detailInfo.value)+ " " + Locale.Text ("Sec");
-			detailInfo.neeedAmount = GetAmount (level);
+			detailInfo.needAmount = GetAmount (level);
 			break;
 
 		case SkillType.ArcaneFlash:
@@ -233,7 +233,7 @@ public class SkillDataInfo
 			detailInfo.title = Locale.Text ("Magical Arrow") + " lv" + GetLevel ();
 			detailInfo.value = 1f + 0.3f * GetLevel();
 			detailInfo.valueText = Locale.Text ("Damage") + ": " + Locale.Text ("Spell Power") + " +" + Mathf.CeilToInt (detailInfo.value * 100f) + "%";
-			detailInfo.neeedAmount = GetAmount (level);
+			detailInfo.needAmount = GetAmount (level);
 			break;
 
 		case SkillType.HolyDefenseBase:
@@ -243,7 +243,7 @@ public class SkillDataInfo
 			// The value is printed as is with a percent sign, not multiplied by 100, so 1.1 shows
 			// as "+1.1%".
 			detailInfo.valueText = Locale.Text("Team Damage Decrease") + " +" + Util.ToString(detailInfo.value) + "%";
-			detailInfo.neeedAmount = GetAmount (level, 2);
+			detailInfo.needAmount = GetAmount (level, 2);
 			break;
 
 		case SkillType.ShieldSphere:
@@ -251,7 +251,7 @@ public class SkillDataInfo
 			detailInfo.title = Locale.Text ("Divine Shield") + " lv" + GetLevel ();
 			detailInfo.value = 5f + 0.2f * GetLevel();
 			detailInfo.valueText = Locale.Text ("Divine") + ": " + Locale.Text ("Duration") + " +" + Util.ToString(detailInfo.value) + " " + Locale.Text ("Sec");
-			detailInfo.neeedAmount = GetAmount (level);
+			detailInfo.needAmount = GetAmount (level);
 			break;
 
 		case SkillType.Multishot:
@@ -259,7 +259,7 @@ public class SkillDataInfo
 			detailInfo.title = Locale.Text ("Multishot") + " lv" + GetLevel ();
 			detailInfo.value = 1f + 0.1f * GetLevel();
 			detailInfo.valueText = Locale.Text ("Damage") + ": " + Locale.Text ("Attack") + " +" + Mathf.CeilToInt (detailInfo.value * 100f) + "%";
-			detailInfo.neeedAmount = GetAmount (level, 2);
+			detailInfo.needAmount = GetAmount (level, 2);
 			break;
 
 		case SkillType.FireRain:
@@ -267,7 +267,7 @@ public class SkillDataInfo
 			detailInfo.title = Locale.Text ("Burning Arrow") + " lv" + GetLevel ();
 			detailInfo.value = 1f + 0.1f * GetLevel();
 			detailInfo.valueText = Locale.Text ("Damage") + ": " + Locale.Text ("Attack") + " +" + Mathf.CeilToInt (detailInfo.value * 100f) + "%";
-			detailInfo.neeedAmount = GetAmount (level, 2);
+			detailInfo.needAmount = GetAmount (level, 2);
 			break;
 
 		case SkillType.FireExplosion:
@@ -275,7 +275,7 @@ public class SkillDataInfo
 			detailInfo.title = Locale.Text ("Explosion Arrow") + " lv" + GetLevel ();
 			detailInfo.value = 1f + 0.3f * GetLevel();
 			detailInfo.valueText = Locale.Text ("Damage") + ": " + Locale.Text ("Attack") + " +" + Mathf.CeilToInt (detailInfo.value * 100f) + "%";
-			detailInfo.neeedAmount = GetAmount (level);
+			detailInfo.needAmount = GetAmount (level);
 			break;
 
 		case SkillType.VisionBuff:
@@ -283,7 +283,7 @@ public class SkillDataInfo
 			detailInfo.title = Locale.Text ("Critical Buff") + " lv" + GetLevel ();
 			detailInfo.value = 1f + 0.3f * GetLevel();
 			detailInfo.valueText = Locale.Text ("Buff") + ": " + Locale.Text("Team Critical") + " +" + Mathf.CeilToInt (detailInfo.value * 100f) + "%";
-			detailInfo.neeedAmount = GetAmount (level);
+			detailInfo.needAmount = GetAmount (level);
 			break;
 		}
 
@@ -318,7 +318,7 @@ public class SKillDetailInfo
 	public float value;
 	public string coolTime;
 	public float sumCoolTime;
-	public int neeedAmount;
+	public int needAmount;
 
 	public void ResetSkillCooltime()
 	{

@@ -45,7 +45,7 @@ public class SkillItemButton : MonoBehaviour {
 			buttonLabel.text = Locale.Text("Upgrade");
 		}
 		
-		amount.text = skillData.detailInfo.neeedAmount.ToString();
+		amount.text = skillData.detailInfo.needAmount.ToString();
 	}
 	
 	/// <summary>

@@ -24,9 +24,9 @@ public class SkillSlotButton : MonoBehaviour {
 			return;
 		
 		if(!skillData.CanUseSkill()) {
-			// fillAmount follows the remaining cooldown ratio; the number rounds up, so 0.2s left
+			// fillAmount follows the elapsed cooldown ratio; the number rounds up, so 0.2s left
 			// shows 1.
-			icon.fillAmount = skillData.GetRemainCoolTimeRatio();
+			icon.fillAmount = skillData.GetElapsedCoolTimeRatio();
 			remainCooltime.text = Mathf.CeilToInt(skillData.GetRemainCoolTime()).ToString();
 		} else {
 			icon.fillAmount = 1f;

@@ -75,11 +75,11 @@ public class SoundManager : SingletonMono<SoundManager> {
 			soundSource.PlayOneShot(clip, volume);
 	}
 
-	public void PauseSound2() {
+	public void PauseSound() {
 		soundSource.Pause();
 	}
 
-	public void ResumeSound2() {
+	public void ResumeSound() {
 		soundSource.UnPause();
 	}
 

@@ -138,7 +138,7 @@ public class UIManager : SingletonMono<UIManager>
 			// immediately.
 			pvpLabel.text = string.Format(Locale.Text(DictStringType.PvPInfo),
 				                          Singleton<DataManager>.Instance.userData.GetTotalWin(),
-				                          Singleton<DataManager>.Instance.userData.GetTotalLoose(),
+				                          Singleton<DataManager>.Instance.userData.GetTotalLose(),
 				                          Singleton<DataManager>.Instance.userData.GetTotalWinRate(),
 				                          Singleton<DataManager>.Instance.userData.GetTotalBattlePower());
 		}
@@ -649,7 +649,7 @@ public class UIManager : SingletonMono<UIManager>
 			}
 		}
 
-		UnitClass unitClass = SingletonMono<UnitManager>.Instance.GetUnitType(unitID, UnitTeam.Ally);
+		UnitClass unitClass = SingletonMono<UnitManager>.Instance.GetUnitClass(unitID, UnitTeam.Ally);
 
 		// Melee and Range units show Attack in button 0, and all other classes show SpellPower.
 		// Button 2 likewise depends on class.
@@ -707,7 +707,7 @@ public class UIManager : SingletonMono<UIManager>
 			SingletonMono<GameManager>.Instance.searchingOpponent)
 			return;
 
-		Singleton<DataManager>.Instance.SaveToPrefab();
+		Singleton<DataManager>.Instance.SaveToPrefs();
 		// mainMenus and mainMenuButtons are parallel lists. The loop runs over the button count
 		// and indexes both.
 		for(int i=0;i<mainMenuButtons.Count;i++)

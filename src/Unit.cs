@@ -104,7 +104,7 @@ public abstract class Unit : MonoBehaviour {
 
 		if (unitTeam == UnitTeam.Enemy && !SingletonMono<GameManager>.Instance.isPvPMode) {
 			skills = new List<Skill>();
-			List<SkillType> skillTypes = SkillManager.GetSkillList(UnitManager.GetUnitType(this), unitType, true);
+			List<SkillType> skillTypes = SkillManager.GetSkillList(UnitManager.GetUnitClass(this), unitType, true);
 			for (int i = 0; i < skillTypes.Count; i++)
 				skills.Add(SkillManager.GetSkill(skillTypes[i]));
 		}
@@ -320,7 +320,7 @@ public abstract class Unit : MonoBehaviour {
 			FireSkill(skill, target, value);
 		}
 
-		skill.UseKill(this, skill, isAlly);
+		skill.UseSkill(this, skill, isAlly);
 		Play(skill.attackMotion);
 		stayTime = Mathf.Max(skill.stayDelayForUseSkill, attackMotionTime);
 		return true;
@@ -336,7 +336,7 @@ public abstract class Unit : MonoBehaviour {
 		if (bi.bt == BulletType.Direct) {
 			// The effect plays on the target. One without a time of its own hits at once; a buff
 			// without one lasts value seconds.
-			bi.parentTranform = skillTarget.transform;
+			bi.parentTransform = skillTarget.transform;
 			if (bi.finishTime <= 0f)
 				bi.finishTime = isBuff ? value : 0.1f;
 		} else {

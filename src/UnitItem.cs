@@ -125,7 +125,7 @@ public class UnitItem : MonoBehaviour {
 			bonusAttackPower.gameObject.SetActive(true);
 			totalAttackPower.gameObject.SetActive(true);
 			bonusAttackPower.text = Locale.Text("Power") + ":" + characterData.GetTotalBattlePowerString();
-			totalAttackPower.text = Locale.Text("Bonus Power") + ":" + characterData.GetBounsBattlePowerString();
+			totalAttackPower.text = Locale.Text("Bonus Power") + ":" + characterData.GetBonusBattlePowerString();
 		} else {
 			bonusAttackPower.gameObject.SetActive(false);
 			totalAttackPower.gameObject.SetActive(false);

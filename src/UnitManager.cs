@@ -190,7 +190,7 @@ public class UnitManager : SingletonMono<UnitManager> {
 	public Unit GetNearestEnemy(Unit unit) {
 		Unit nearest = null;
 		foreach (Unit enemy in GetEnemies(unit)) {
-			if (enemy.IsAlive() && (nearest == null || Util.Distance(unit, enemy) < Util.Distance(unit, nearest)))
+			if (enemy.IsAlive() && (nearest == null || Util.SqrDistance(unit, enemy) < Util.SqrDistance(unit, nearest)))
 				nearest = enemy;
 		}
 		return nearest;
@@ -202,8 +202,7 @@ public class UnitManager : SingletonMono<UnitManager> {
 	public List<Unit> GetInRangeSameTeamUnit(Unit unit, float range) {
 		List<Unit> units = new List<Unit>();
 		foreach (Unit other in (unit.unitTeam == UnitTeam.Ally) ? allyList : enemyList) {
-			// Util.Distance is squared.
-			if (other != unit && other.IsAlive() && Util.Distance(unit, other) < range * range)
+			if (other != unit && other.IsAlive() && Util.SqrDistance(unit, other) < range * range)
 				units.Add(other);
 		}
 		return units;
@@ -214,7 +213,7 @@ public class UnitManager : SingletonMono<UnitManager> {
 	/// </summary>
 	public Unit GetInDistanceEnemy(Unit attacker, Bullet bullet, float distance) {
 		foreach (Unit enemy in GetEnemies(attacker)) {
-			if (enemy.IsAlive() && Util.Distance(bullet, enemy) < distance * distance)
+			if (enemy.IsAlive() && Util.SqrDistance(bullet, enemy) < distance * distance)
 				return enemy;
 		}
 		return null;
@@ -224,14 +223,14 @@ public class UnitManager : SingletonMono<UnitManager> {
 		return (unit.unitTeam == UnitTeam.Ally) ? enemyList : allyList;
 	}
 
-	public static UnitClass GetUnitType(Unit unit) {
+	public static UnitClass GetUnitClass(Unit unit) {
 		return (unit is Range) ? UnitClass.Range : UnitClass.Melee;
 	}
 
 	/// <summary>
 	/// The class in the player's (Ally) or the opponent's data; Melee for an empty slot.
 	/// </summary>
-	public UnitClass GetUnitType(UnitID unitID, UnitTeam unitTeam) {
+	public UnitClass GetUnitClass(UnitID unitID, UnitTeam unitTeam) {
 		CharacterData characterData = Singleton<DataManager>.Instance.GetCharacterData(unitID, unitTeam == UnitTeam.Ally);
 		return (characterData != null) ? characterData.unitClass : UnitClass.Melee;
 	}

@@ -240,6 +240,6 @@ public class UpgradeButton : MonoBehaviour {
 
 		UpdateLabel();
 
-		Singleton<DataManager>.Instance.SaveToPrefab();
+		Singleton<DataManager>.Instance.SaveToPrefs();
 	}
 }

@@ -51,7 +51,7 @@ public class UserData {
 
 	// Wins and losses by PvPType.
 	int[] pvpWin = new int[3];
-	int[] pvpLoose = new int[3];
+	int[] pvpLose = new int[3];
 	bool needToSave = false;
 	#endregion
 
@@ -134,7 +134,7 @@ public class UserData {
 	void SetPvPRecord(int index, int[] record) {
 		if (record.Length < 2) return;
 		pvpWin[index] = record[0];
-		pvpLoose[index] = record[1];
+		pvpLose[index] = record[1];
 	}
 
 	public void SaveToServer() {
@@ -164,9 +164,9 @@ public class UserData {
 		statLevelData = ToJson(stats);
 
 		PvPDataNo = pvpWin.Length;
-		PvP3Data = ToJson(new List<int> { pvpWin[0], pvpLoose[0] });
-		PvP5Data = ToJson(new List<int> { pvpWin[1], pvpLoose[1] });
-		PvP8Data = ToJson(new List<int> { pvpWin[2], pvpLoose[2] });
+		PvP3Data = ToJson(new List<int> { pvpWin[0], pvpLose[0] });
+		PvP5Data = ToJson(new List<int> { pvpWin[1], pvpLose[1] });
+		PvP8Data = ToJson(new List<int> { pvpWin[2], pvpLose[2] });
 
 		SingletonMono<WWWManager>.Instance.SaveGameData();
 	}
@@ -297,7 +297,7 @@ public class UserData {
 
 	public void SetPvPWin(PvPType pvpType, bool win) {
 		if (win) pvpWin[(int)pvpType]++;
-		else pvpLoose[(int)pvpType]++;
+		else pvpLose[(int)pvpType]++;
 		SetNeedToSave();
 	}
 
@@ -305,12 +305,12 @@ public class UserData {
 		return pvpWin[0] + pvpWin[1] + pvpWin[2];
 	}
 
-	public int GetTotalLoose() {
-		return pvpLoose[0] + pvpLoose[1] + pvpLoose[2];
+	public int GetTotalLose() {
+		return pvpLose[0] + pvpLose[1] + pvpLose[2];
 	}
 
 	public int GetTotalWinRate() {
-		int total = GetTotalWin() + GetTotalLoose();
+		int total = GetTotalWin() + GetTotalLose();
 		return (total == 0) ? 0 : GetTotalWin() * 100 / total;
 	}
 

@@ -5,19 +5,19 @@ public static class Util
 {
 
 	// 定义一个普通的静态方法。
-	public static float Distance(Unit a, Unit b)
+	public static float SqrDistance(Unit a, Unit b)
 	{
         // Returns the squared distance in x and y with no square root, and z is ignored. Compare
         // it with a squared range, e.g. units 3 apart give 9.
         return (b.GetCurPos().x - a.GetCurPos().x) * (b.GetCurPos().x - a.GetCurPos().x) + (b.GetCurPos().y - a.GetCurPos().y) * (b.GetCurPos().y - a.GetCurPos().y);
 	}
 
-    public static float Distance(Bullet a, Unit b)
+    public static float SqrDistance(Bullet a, Unit b)
     {
         return (b.GetCurPos().x - a.GetCurPos().x) * (b.GetCurPos().x - a.GetCurPos().x) + (b.GetCurPos().y - a.GetCurPos().y) * (b.GetCurPos().y - a.GetCurPos().y);
     }
 
-    public static float Distance(Unit a, GameObject b)
+    public static float SqrDistance(Unit a, GameObject b)
     {
         return (b.transform.position.x - a.GetCurPos().x) * (b.transform.position.x - a.GetCurPos().x) +
             (b.transform.position.y - a.GetCurPos().y) * (b.transform.position.y - a.GetCurPos().y);

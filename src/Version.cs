@@ -20,11 +20,11 @@ public class Version {
     #endregion
 
     #region Custom functions
-    public VersionCompareResultType CompareVersion(string lastestVersion) {
+    public VersionCompareResultType CompareVersion(string latestVersion) {
         // 0.9.0 or more
-        if (lastestVersion.Length < 5) return VersionCompareResultType.Error;
+        if (latestVersion.Length < 5) return VersionCompareResultType.Error;
 
-        string[] arr = lastestVersion.Split('.');
+        string[] arr = latestVersion.Split('.');
 
         // 0.9.0 or more
         if (arr.Length < 3) return VersionCompareResultType.Error;
