@@ -17,13 +17,13 @@ public class EquipRandomItem : MonoBehaviour
 		var items = InvDatabase.list[0].items;
 		if (items.Count == 0) return;
 
-		int quality = 12;
+		int qualityLevels = 12;
 		// Integer Random.Range excludes items.Count, so index always stays inside the list.
 		int index = Random.Range(0, items.Count);
 		var bi = items[index];
 		
 		InvGameItem item = new InvGameItem(index, bi);
-		item.quality = (InvGameItem.Quality)Random.Range(0, quality);
+		item.quality = (InvGameItem.Quality)Random.Range(0, qualityLevels);
 		item.itemLevel = NGUITools.RandomRange(bi.minItemLevel, bi.maxItemLevel);
 		equipment.Equip(item);
 	}

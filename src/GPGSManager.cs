@@ -103,35 +103,35 @@ public class GPGSManager : SingletonMono<GPGSManager> {
     public void UpdateAchievements() {
         if (!Social.localUser.authenticated) return;
 
-        string board = string.Empty;
+        string achievementID = string.Empty;
         // Stage numbers are matched exactly; a skipped milestone stage is never reported.
         if (SingletonMono<GameManager>.Instance.stage == 2) {
-            board = GPG.achievement_first_stage_clear;
+            achievementID = GPG.achievement_first_stage_clear;
         } else if (SingletonMono<GameManager>.Instance.stage == 10) {
-            board = GPG.achievement_10th_stage_clear;
+            achievementID = GPG.achievement_10th_stage_clear;
         } else if (SingletonMono<GameManager>.Instance.stage == 50) {
-            board = GPG.achievement_50th_stage_clear;
+            achievementID = GPG.achievement_50th_stage_clear;
         } else if (SingletonMono<GameManager>.Instance.stage == 100) {
-            board = GPG.achievement_100th_stage_clear;
+            achievementID = GPG.achievement_100th_stage_clear;
         } else if (SingletonMono<GameManager>.Instance.stage == 500) {
-            board = GPG.achievement_500th_stage_clear;
+            achievementID = GPG.achievement_500th_stage_clear;
         } else if (SingletonMono<GameManager>.Instance.stage == 1000) {
-            board = GPG.achievement_1000th_stage_clear;
+            achievementID = GPG.achievement_1000th_stage_clear;
         } else if (SingletonMono<GameManager>.Instance.stage == 2000) {
-            board = GPG.achievement_2000th_stage_clear;
+            achievementID = GPG.achievement_2000th_stage_clear;
         } else if (SingletonMono<GameManager>.Instance.stage == 3000) {
-            board = GPG.achievement_3000th_stage_clear;
+            achievementID = GPG.achievement_3000th_stage_clear;
         } else if (SingletonMono<GameManager>.Instance.stage == 4000) {
-            board = GPG.achievement_4000th_stage_clear;
+            achievementID = GPG.achievement_4000th_stage_clear;
         } else if (SingletonMono<GameManager>.Instance.stage == 5000) {
-            board = GPG.achievement_5000th_stage_clear;
+            achievementID = GPG.achievement_5000th_stage_clear;
         } else if (SingletonMono<GameManager>.Instance.stage == 6000) {
-            board = GPG.achievement_6000th_stage_clear;
+            achievementID = GPG.achievement_6000th_stage_clear;
         } else if (SingletonMono<GameManager>.Instance.stage == 7000) {
-            board = GPG.achievement_7000th_stage_clear;
+            achievementID = GPG.achievement_7000th_stage_clear;
         }
 
-        if (board != string.Empty) Social.ReportProgress(board, 100.0f, (bool success) => {});
+        if (achievementID != string.Empty) Social.ReportProgress(achievementID, 100.0f, (bool success) => {});
     }
 
     public string GetID() {

@@ -232,12 +232,12 @@ public class Locale
 		if(DataManager.Instance.language != SystemLanguage.Korean)
 			return s;
 		
-		string[] origin;
-		// The bool result is ignored. On a missing key TryGetValue sets origin to null, and the
+		string[] translations;
+		// The bool result is ignored. On a missing key TryGetValue sets translations to null, and the
 		// null check below handles that case.
-		dict.TryGetValue (s, out origin);
+		dict.TryGetValue (s, out translations);
 
-		if (origin == null)
+		if (translations == null)
 		{
 			Debug.Log ("null:" + s);
 			return s;
@@ -246,7 +246,7 @@ public class Locale
 		// This repeats the language test at the start of the method and is always true here, so
 		// the else branch never runs.
 		if (DataManager.Instance.language == SystemLanguage.Korean)
-			return origin [0];
+			return translations [0];
 		else
 			return s;
 	}

@@ -1203,28 +1203,28 @@ public class UIManager : SingletonMono<UIManager>
 		for(int i=0;i<2;i++)
 		{
 			// A missing key reads as 0, which means the ad is available.
-			bool a = PlayerPrefs.GetInt("AD"+i.ToString()) == 0 ? false : true;
+			bool adWatched = PlayerPrefs.GetInt("AD"+i.ToString()) == 0 ? false : true;
 
-			if(a == false)
+			if(adWatched == false)
 			{
 				showADButtonTitle[i].text = Locale.Text("Show AD");
 				adButtons[i].isEnabled = true;
 				continue;
 			}
 
-			string b = PlayerPrefs.GetString("ADTIME"+i.ToString());
-			bool c = Util.IsOverTime(b, Global.AD_SHOW_DELAY_TIME);
+			string adTime = PlayerPrefs.GetString("ADTIME"+i.ToString());
+			bool delayOver = Util.IsOverTime(adTime, Global.AD_SHOW_DELAY_TIME);
 
 			// When the delay has passed, only the flag is cleared. The button is re-enabled on the
 			// next pass through the loop.
-			if(c)
+			if(delayOver)
 			{
 				PlayerPrefs.SetInt("AD"+i.ToString(), 0);
 			}
 			else
 			{
 				// While still on cooldown, the button shows the remaining time and stays disabled.
-				showADButtonTitle[i].text = Util.GetDiffTime(b, Global.AD_SHOW_DELAY_TIME);
+				showADButtonTitle[i].text = Util.GetDiffTime(adTime, Global.AD_SHOW_DELAY_TIME);
 				adButtons[i].isEnabled = false;
 			}
 		}

@@ -218,23 +218,23 @@ public static class Util
     public static string GetDiffTime(string time, int totalSec)
     {
         // time must be a string DateTime.Parse accepts, such as one produced by Now().
-        DateTime dt1 = DateTime.Parse(Now());
-        DateTime dt2 = DateTime.Parse(time);
+        DateTime now = DateTime.Parse(Now());
+        DateTime then = DateTime.Parse(time);
         TimeSpan diff;
-        diff = dt1 - dt2;
+        diff = now - then;
 
         // Remaining seconds are counted against Global.AD_SHOW_DELAY_TIME from the moment in time.
-        int iTotalS = Global.AD_SHOW_DELAY_TIME - (int)diff.TotalSeconds; 
+        int remainSec = Global.AD_SHOW_DELAY_TIME - (int)diff.TotalSeconds; 
         // Under a minute only seconds are shown, and this branch also takes negative values once
         // the delay has passed.
-        if (iTotalS < 60)
+        if (remainSec < 60)
         {
-            return iTotalS.ToString() + Locale.Text("s");
+            return remainSec.ToString() + Locale.Text("s");
         }
         else
         {
             // e.g. 125 seconds gives 2, the "m" text, a space, 5 and the "s" text.
-            return string.Format("{0}{2} {1}{3}", iTotalS / 60, iTotalS % 60, Locale.Text("m"), Locale.Text("s"));
+            return string.Format("{0}{2} {1}{3}", remainSec / 60, remainSec % 60, Locale.Text("m"), Locale.Text("s"));
         }
 
     }
@@ -242,9 +242,9 @@ public static class Util
     // 获取两个时间字符串之间的差（秒）
     public static int GetDiffSec(string time)
     {
-        DateTime dt1 = DateTime.Parse(Now());
-        DateTime dt2 = DateTime.Parse(time);
-        TimeSpan diff = dt1 - dt2;
+        DateTime now = DateTime.Parse(Now());
+        DateTime then = DateTime.Parse(time);
+        TimeSpan diff = now - then;
         // Truncates toward zero, e.g. 59.9 seconds gives 59. The result is positive when time lies
         // in the past.
         return (int)diff.TotalSeconds;
@@ -253,10 +253,10 @@ public static class Util
     // 距 time 是否已超过 totalSec 秒
     public static bool IsOverTime(string time, int totalSec)
     {
-        DateTime dt1 = DateTime.Parse(Now());
-        DateTime dt2 = DateTime.Parse(time);
+        DateTime now = DateTime.Parse(Now());
+        DateTime then = DateTime.Parse(time);
         TimeSpan diff;
-        diff = dt1 - dt2;
+        diff = now - then;
 
         // Strictly greater, so exactly totalSec seconds still returns false.
         if (diff.TotalSeconds > totalSec)

@@ -24,23 +24,23 @@ public class WWWManager : SingletonMono<WWWManager> {
     #endregion
 
     #region Private functions
-    private void AddField(WWWForm form, string str1, string str2) {
+    private void AddField(WWWForm form, string key, string value) {
         if (applyEncrypt == true) {
-            str2 = Encryption.EncryptIt("M" + str2);
+            value = Encryption.EncryptIt("M" + value);
         }
-        form.AddField(str1, str2);
+        form.AddField(key, value);
     }
 
     private string ToData(string data) {
         if (applyEncrypt == true) {
             data = Encryption.DecryptIt(data);
             if (data.IndexOf('\0') >= 0) {
-                string str2 = string.Empty;
+                string stripped = string.Empty;
                 for (int i = 0; i < data.Length; i++) {
                     if (data[i] != 0x00)
-                        str2 = str2 + data[i];
+                        stripped = stripped + data[i];
                 }
-                data = str2;
+                data = stripped;
             }
         }
         return data;
