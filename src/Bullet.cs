@@ -210,8 +210,7 @@ public class Bullet : MonoBehaviour {
 				if(bi.bt == BulletType.FlyToDirection) {
 					// Moves along flyDirection and hits the first enemy within 0.1 units, until
 					// maxFlyDistance is reached.
-					Vector2 goalPos = GetCurPos() + bi.flyDirection * GameManager.GetDeltaTime() * bi.speed;
-					SetCurPos(goalPos);
+					SetCurPos(GetCurPos() + bi.flyDirection * GameManager.GetDeltaTime() * bi.speed);
 
 					float dist = Vector2.Distance(firedPos, GetCurPos());
 					if(dist < bi.maxFlyDistance) {

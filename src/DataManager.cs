@@ -469,11 +469,9 @@ public class DataManager : Singleton<DataManager> {
     /// </summary>
     public static int GetJewelAmountByAsset(AssetType at, int amount) {
         if (at == AssetType.Gold) {
-            int _amount = Mathf.CeilToInt((float)amount / (float)goldPerJewel);
-            return _amount;
+            return Mathf.CeilToInt((float)amount / goldPerJewel);
         } else {
-            int _amount = amount * jewelPerHeart;
-            return _amount;
+            return amount * jewelPerHeart;
         }
     }
 
@@ -489,17 +487,14 @@ public class DataManager : Singleton<DataManager> {
 
     public SkillDataInfo GetSkillDataInfo(Unit unit, SkillType skill, bool isAlly = true) {
         if (isAlly) {
-            CharacterData characterData = GetCharacterData(unit.unitID, true);
-            return characterData.GetSkillDataInfo(skill);
+            return GetCharacterData(unit.unitID, true).GetSkillDataInfo(skill);
         } else {
-            CharacterData characterData = GetOpponentCharacterData(unit.unitID);
-            return characterData.GetSkillDataInfo(skill);
+            return GetOpponentCharacterData(unit.unitID).GetSkillDataInfo(skill);
         }
     }
 
     public string GetUserID() {
-        string myID = SystemInfo.deviceUniqueIdentifier;
-        return myID;
+        return SystemInfo.deviceUniqueIdentifier;
     }
 
     public string GetUserGID() {

@@ -51,7 +51,7 @@ public class DeviceManager : SingletonMono<DeviceManager> {
                     } else {
                         if (!longTouch) {
                             longTouch = true;
-                            if (longTouchEvent != null) longTouchEvent((Vector2)touch.position);
+                            if (longTouchEvent != null) longTouchEvent(touch.position);
                         }
                     }
                 } else if (touch.phase == TouchPhase.Ended) {

@@ -258,9 +258,7 @@ public class GameManager : SingletonMono<GameManager> {
 
         
 
-        var result = winnerTeam == UnitTeam.Ally ? true : false;
-
-        if (result)
+        if (winnerTeam == UnitTeam.Ally)
         {
             SoundManager.instance.playSound("victory");
             title.text = "PvP Win!";

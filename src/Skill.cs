@@ -68,11 +68,9 @@ public class Skill {
 
     public BulletInfo GetBulletInfo()
     {
-        BulletInfo bi = new BulletInfo() { gpt = GamePrefabType.Effect, ani = aniName, canRotate = canRotate, initAngle = initAngle, bt = bulletType,
+        return new BulletInfo() { gpt = GamePrefabType.Effect, ani = aniName, canRotate = canRotate, initAngle = initAngle, bt = bulletType,
         finishTime = finishTime, skillType = skillType, affectRange = affectRange, initPos = initPos, initRotate = initRotate, value = targetDamage, 
         inRangeTargetValue = inRangeTargetDamage, realTimeRotate = realTimeRotate, destroyWhenTargetDead = destroyWhenTargetDead, startDelayTime = startDelayTime,
         initAngleY = initAngleY, initScale = initScale, valueType = valueType, factorValueType = factorValueType };
-
-        return bi;
     }
 }

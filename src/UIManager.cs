@@ -435,7 +435,7 @@ public class UIManager : SingletonMono<UIManager>
 			if(sumTimeForHeartRecharge < needRechargeTime)
 			{
 				sumTimeForHeartRecharge+=Time.deltaTime;
-				heart.fillAmount = sumTimeForHeartRecharge/(float)needRechargeTime;
+				heart.fillAmount = sumTimeForHeartRecharge/needRechargeTime;
 
 				// The label shows minutes while more than 60 s remain, rounded to the nearest
 				// minute, and whole seconds rounded up after that. For example, 100 s left gives

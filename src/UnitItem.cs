@@ -44,7 +44,6 @@ public class UnitItem : MonoBehaviour {
 	}
 	
 	public void SetFormation(bool check) {
-		bool skipSetFormation = true;
 		int selectedIndex = SingletonMono<UnitPopup>.Instance.selectIndex;
 		SlotData slotData = Singleton<DataManager>.Instance.GetCharacterSlotData(selectedIndex, true);
 		// Assign directly when the slot is empty, when the player already confirmed (check false),
@@ -55,7 +54,7 @@ public class UnitItem : MonoBehaviour {
 			
 			// A unit is created and the character buttons refreshed only on an unconfirmed assign
 			// with no restart pending.
-			if(check && SingletonMono<UnitPopup>.Instance.needToRestart != skipSetFormation) {
+			if(check && !SingletonMono<UnitPopup>.Instance.needToRestart) {
 				SingletonMono<UnitManager>.Instance.CreateUnit(characterData.unitID, UnitAttribute.Ally, characterData.unitType);
 				SingletonMono<UIManager>.Instance.UpdateCharacterButtons();
 			}

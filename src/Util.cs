@@ -123,9 +123,6 @@ public static class Util
     // 逐帧改变 Sprite 高度为 height，运行时间 runTime 秒。
     public static System.Collections.IEnumerator UIWidgetHeightSizeTo(UISprite sprite, int height, float runTime)
     {
-        Vector2 oldHp = new Vector2(0, sprite.height);
-        Vector2 curHp = new Vector2(0, height);
-
         float oldValue = sprite.height - height;
         float time = 0f;
         float startValue = 0f;

@@ -116,8 +116,8 @@ public class WWWManager : SingletonMono<WWWManager> {
     IEnumerator coLoadGameData() {
         WWWForm form = new WWWForm();
         AddField(form, "Mode", "LoadData");
-        AddField(form, "LogonDeviceName", SystemInfo.deviceName.ToString());
-        AddField(form, "LogonDeviceModel", SystemInfo.deviceModel.ToString());
+        AddField(form, "LogonDeviceName", SystemInfo.deviceName);
+        AddField(form, "LogonDeviceModel", SystemInfo.deviceModel);
         AddField(form, "LogonDeviceType", SystemInfo.deviceType.ToString());
         AddField(form, "InitGold", Global.INIT_GOLD.ToString());
         AddField(form, "InitJewel", Global.INIT_JEWEL.ToString());
@@ -173,29 +173,29 @@ public class WWWManager : SingletonMono<WWWManager> {
     }
 
     private void JsonToUserData(JsonData json, UserData userData) {
-        userData.userID = ToData((string)json[0]["UserID"].ToString());
-        userData.userGID = ToData((string)json[0]["UserGID"].ToString());
-        userData.userName = ToData((string)json[0]["UserName"].ToString());
-        userData.userPortrait = ToData((string)json[0]["UserPortrait"].ToString());
-        userData.currentStage = int.Parse(ToData((string)json[0]["CurrentStage"].ToString()));
-        userData.maxClearStage = int.Parse(ToData((string)json[0]["MaxClearStage"].ToString()));
-        userData.gold = int.Parse(ToData((string)json[0]["Gold"].ToString()));
-        userData.heart = int.Parse(ToData((string)json[0]["Heart"].ToString()));
-        userData.jewel = int.Parse(ToData((string)json[0]["Jewel"].ToString()));
-        userData.heartRegenDate = ToData((string)json[0]["HeartRegenDate"].ToString());
-        userData.slotDataNo = int.Parse(ToData((string)json[0]["SlotDataNo"].ToString()));
-        userData.slotData = ToData((string)json[0]["SlotData"].ToString());
-        userData.charDataNo = int.Parse(ToData((string)json[0]["CharDataNo"].ToString()));
-        userData.charData = ToData((string)json[0]["CharData"].ToString());
-        userData.skillLevelData = ToData((string)json[0]["SkillLevelData"].ToString());
-        userData.statLevelData = ToData((string)json[0]["StatLevelData"].ToString());
-        userData.PvPDataNo = int.Parse(ToData((string)json[0]["PvPDataNo"].ToString()));
-        userData.PvP3Data = ToData((string)json[0]["PvP3Data"].ToString());
-        userData.PvP5Data = ToData((string)json[0]["PvP5Data"].ToString());
-        userData.PvP8Data = ToData((string)json[0]["PvP8Data"].ToString());
-        userData.lastLoginDate = ToData((string)json[0]["LastLoginDate"].ToString());
-        userData.lastPvPDate = ToData((string)json[0]["LastPvPDate"].ToString());
-        userData.reviewed = (int.Parse(ToData((string)json[0]["Reviewed"].ToString())) == 1) ? true : false;
+        userData.userID = ToData(json[0]["UserID"].ToString());
+        userData.userGID = ToData(json[0]["UserGID"].ToString());
+        userData.userName = ToData(json[0]["UserName"].ToString());
+        userData.userPortrait = ToData(json[0]["UserPortrait"].ToString());
+        userData.currentStage = int.Parse(ToData(json[0]["CurrentStage"].ToString()));
+        userData.maxClearStage = int.Parse(ToData(json[0]["MaxClearStage"].ToString()));
+        userData.gold = int.Parse(ToData(json[0]["Gold"].ToString()));
+        userData.heart = int.Parse(ToData(json[0]["Heart"].ToString()));
+        userData.jewel = int.Parse(ToData(json[0]["Jewel"].ToString()));
+        userData.heartRegenDate = ToData(json[0]["HeartRegenDate"].ToString());
+        userData.slotDataNo = int.Parse(ToData(json[0]["SlotDataNo"].ToString()));
+        userData.slotData = ToData(json[0]["SlotData"].ToString());
+        userData.charDataNo = int.Parse(ToData(json[0]["CharDataNo"].ToString()));
+        userData.charData = ToData(json[0]["CharData"].ToString());
+        userData.skillLevelData = ToData(json[0]["SkillLevelData"].ToString());
+        userData.statLevelData = ToData(json[0]["StatLevelData"].ToString());
+        userData.PvPDataNo = int.Parse(ToData(json[0]["PvPDataNo"].ToString()));
+        userData.PvP3Data = ToData(json[0]["PvP3Data"].ToString());
+        userData.PvP5Data = ToData(json[0]["PvP5Data"].ToString());
+        userData.PvP8Data = ToData(json[0]["PvP8Data"].ToString());
+        userData.lastLoginDate = ToData(json[0]["LastLoginDate"].ToString());
+        userData.lastPvPDate = ToData(json[0]["LastPvPDate"].ToString());
+        userData.reviewed = (int.Parse(ToData(json[0]["Reviewed"].ToString())) == 1) ? true : false;
         userData.SetData();
     }
 
