@@ -36,7 +36,7 @@ public class PopupSystem : MonoBehaviour {
 		// Keep the previous mask so Close restores it; with the mask at layer 9 only, taps reach
 		// nothing else.
 		prevMask = myCamera.eventReceiverMask;
-		myCamera.eventReceiverMask = 1 << 9;
+		myCamera.eventReceiverMask = 1 << (int)LayerType.SystemPopup;
 		if(pt == SystemPopupType.HaveToDownload) {
 			title.text = "New Version Ready";
 			content.text = "새 버전을 다운로드 해야합니다.";

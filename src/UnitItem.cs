@@ -48,7 +48,7 @@ public class UnitItem : MonoBehaviour {
 		SlotData slotData = Singleton<DataManager>.Instance.GetCharacterSlotData(selectedIndex, true);
 		// Assign directly when the slot is empty, when the player already confirmed (check false),
 		// or when a restart is pending; otherwise ask first.
-		if(slotData.allocatedUnitID == 0 || !check || SingletonMono<UnitPopup>.Instance.needToRestart) {
+		if(slotData.allocatedUnitID == UnitID.Empty || !check || SingletonMono<UnitPopup>.Instance.needToRestart) {
 			slotData.SetAllocateUnitID(characterData.unitID);
 			UpdateButton();
 			
@@ -145,7 +145,7 @@ public class UnitItem : MonoBehaviour {
 			for(int i = 0; i < Global.MAX_CHARACTER_SLOT; i++) {
 				SlotData slotData = Singleton<DataManager>.Instance.GetCharacterSlotData(i, true);
 				if(slotData.isOpen == false) continue;
-				if(slotData.allocatedUnitID == 0) continue;
+				if(slotData.allocatedUnitID == UnitID.Empty) continue;
 
 				if(slotData.allocatedUnitID == characterData.unitID) {
 					empty = false;

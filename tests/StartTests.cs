@@ -53,7 +53,7 @@ public class StartTests : GameRun {
 
 	[Fact]
 	public void ServerDownShowsItsDescriptionAndQuits() {
-		GameServer server = StartServer();
+		StartServer();
 		server.serverDown = true;
 		server.downDescription = "Back at noon";
 		Start();

@@ -69,7 +69,7 @@ public class TeamTests : GameRun {
 	[Fact]
 	public void WithoutHeartsRestartSellsOneForJewelsElseOffersTheShop() {
 		StartGame();
-		Data.ConsumeAsset(AssetType.Heart, 5);
+		Data.ConsumeAsset(AssetType.Heart, Global.MAX_HEART);
 		WipeOut();
 		Click(GameOver + "Restart");
 		Assert.Equal("100", Text("UI Root/Popup/PopupPurchase2/Popup/Amount"));
@@ -85,7 +85,7 @@ public class TeamTests : GameRun {
 		Click("UI Root/Popup/PopupPurchase2/Popup/Purchase");
 		EngineHost.RunFor(0.5f);
 		Assert.Equal(1, Data.GetAsset(AssetType.Heart));
-		Assert.Equal(50, Data.GetAsset(AssetType.Jewel));
+		Assert.Equal(Global.INIT_JEWEL, Data.GetAsset(AssetType.Jewel));
 		Click(GameOver + "Restart");
 		Assert.Equal(0, Data.GetAsset(AssetType.Heart));
 		Assert.False(SingletonMono<GameManager>.Instance.isGameOver);
