@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 2 and 17: the stage battle that plays by itself, the rules it rests on, the frame time and
+/// The stage battle that plays by itself, the rules it rests on, the frame time and
 /// the effects that go by themselves.
 /// </summary>
 public class BattleTests : GameRun {

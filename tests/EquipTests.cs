@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 16: NGUI's equipment example in scene 1 (UI Root/Equipment), and its scripts on plain objects.
+/// NGUI's equipment example in scene 1 (UI Root/Equipment), and its scripts on plain objects.
 /// </summary>
 public class EquipTests : GameRun, IDisposable {
 	const string example = "UI Root/Equipment/";

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 10 and 12: the daily reward wheel, the menu.
+/// The daily reward wheel, the menu.
 /// </summary>
 public class MenuTests : GameRun {
 	const string menu = "UI Root/Popup/PopupMenu/Popup/";

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 11: PvP through the PvP panel's buttons against another user of the same server.
+/// PvP through the PvP panel's buttons against another user of the same server.
 /// </summary>
 public class PvPTests : GameRun {
 	const string panel = "UI Root/Panels/PvP/";

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 1, 13 and 15: the start through StartManager, the saved data, the language.
+/// The start through StartManager, the saved data, the language.
 /// </summary>
 public class StartTests : GameRun {
 	static PopupSystem SystemPopup() {

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 7, 8 and 9: the store, the free charge by ad, the hearts coming back.
+/// The store, the free charge by ad, the hearts coming back.
 /// </summary>
 public class StoreTests : GameRun, IDisposable {
 	const string store = "UI Root/Panels/Store/";

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 3, 6 and 14: the game-over popup, the team popup with the slot buttons, the back key.
+/// The game-over popup, the team popup with the slot buttons, the back key.
 /// </summary>
 public class TeamTests : GameRun {
 	const string Team = "UI Root/Popup/PopupUnit/Popup/";

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 4 and 5: stat upgrades for gold, skills for jewels, and the purchase popups they fall back on.
+/// Stat upgrades for gold, skills for jewels, and the purchase popups they fall back on.
 /// </summary>
 public class UpgradeTests : GameRun {
 	const string Stat = "UI Root/Panels/Stat/";
